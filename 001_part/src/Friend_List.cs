@@ -307,22 +307,22 @@ public class Friend_List : MonoBehaviour {
 	{
 		bool value = true;
 
-		if(12 > appVersion_cur)
+		if(13 > appVersion_cur)
 		{
 			return true;
 		}
 
-		if(appVersion_cur >= appVersion.Length)
+		if(appVersion_cur > appVersion.Length)
 		{
 			return true;
 		}
 
 		Debug.Log ("appVersion_cur: " + appVersion_cur);
 
-		// appVersion_cur is already one past the map being searched, so this is the boss map's
-		// index counted from the first boss entry. The level table must have at least as many
-		// entries as there are boss maps.
-		int appVersion_cur_temp = appVersion_cur - 12; // 보스레벨때문에
+		// appVersion_cur is already one past the map being searched, so one less than that, less
+		// 12, is the boss map's index counted from the first boss entry. The level table must have
+		// at least as many entries as there are boss maps.
+		int appVersion_cur_temp = appVersion_cur - 13; // 보스레벨때문에
 
 		Debug.Log ("0_appVersion_cur: " + appVersion_cur_temp);
 
@@ -433,6 +433,7 @@ public class Friend_List : MonoBehaviour {
 	public void Delete_Friend(IReuseCellData CellData)
 	{
 		grid.RemoveItem(CellData, true);
+		ObscuredPrefs.SetString ("FRIEND_LIST", string.Join ("/", System.Array.FindAll (ObscuredPrefs.GetString ("FRIEND_LIST").Split ('/'), id => id != ((ItemCellData)CellData).player_id)));
 		Create_FriendInfo (false);
 	}
 

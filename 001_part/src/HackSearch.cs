@@ -167,7 +167,7 @@ public class HackSearch : MonoBehaviour
         Debug.Log("Net_Player_Set_Data===========================================");
         ObscuredPrefs.SetInt("PAYMENT_FLAG", _EFFECT_WOLF_FIRE);
         int START_CHARACTER = ObscuredPrefs.GetInt("START_CHARACTER") - 1;
-        ObscuredPrefs.SetInt("PLAYER_GRADE", _PLAYER_GRADE);
+        ObscuredPrefs.SetInt("PLAYER_GRADE_" + START_CHARACTER, _PLAYER_GRADE);
         ObscuredPrefs.SetInt("STATUS_LEVEL_0_" + START_CHARACTER, level_attack);
         ObscuredPrefs.SetInt("STATUS_LEVEL_1_" + START_CHARACTER, level_defence);
         ObscuredPrefs.SetInt("STATUS_LEVEL_2_" + START_CHARACTER, level_move);

@@ -33,7 +33,7 @@ public class Hellhound_Boss_Cube : MonoBehaviour {
 				hell_boss.SendMessage("Set_status", 0, SendMessageOptions.DontRequireReceiver);
 			}
 
-			int boss_mode = PlayerPrefs.GetInt("BOSS_MODE");
+			int boss_mode = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("BOSS_MODE");
 
 			if(boss_mode == 1)
 			{

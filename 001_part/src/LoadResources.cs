@@ -9,7 +9,7 @@ public class LoadResources : MonoBehaviour
 		ChangeTexture(name);
 	}
 
-	void ChangeTexture(string name)
+	public void ChangeTexture(string name)
 	{
 		// An empty name leaves the current texture in place.
 		if( name == string.Empty )

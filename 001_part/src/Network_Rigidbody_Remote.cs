@@ -22,7 +22,7 @@ public class Network_Rigidbody_Remote : MonoBehaviour
   
 	void Update () 
 	{
-
+		if (!_PhotonView.isMine && syncDelay > 0f) SyncedMovement();
 	}
     
 	void SyncedMovement()

@@ -122,7 +122,7 @@ public class Popup_Map : MonoBehaviour {
 	public void Button_Home()
 	{
 		// Flags the start scene to show an interstitial ad.
-		PlayerPrefs.SetInt("ADMOB_INTERTITIAL" , 1);
+		ObscuredPrefs.SetInt("ADMOB_INTERTITIAL" , 1);
 		Check_MoveScene("4Force Online Start Game");
 	}
 

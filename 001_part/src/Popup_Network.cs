@@ -92,7 +92,7 @@ public class Popup_Network : MonoBehaviour {
 	public void Button_No()
 	{
 		// Flags the start scene to show an interstitial ad, as the map's Home button does.
-		PlayerPrefs.SetInt("ADMOB_INTERTITIAL" , 1);
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("ADMOB_INTERTITIAL" , 1);
 		Camera.mainCamera.SendMessage("Move_Scene", "4Force Online Start Game", SendMessageOptions.DontRequireReceiver);
 	}
 	

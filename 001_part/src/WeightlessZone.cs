@@ -39,7 +39,7 @@ public class WeightlessZone : MonoBehaviour {
 			PhotonView photonView_other = other.transform.root.gameObject.GetComponent<PhotonView>();
 			if(photonView_other.isMine == true)
 			{
-				other.gameObject.SendMessage("Jump_Weightless", false, SendMessageOptions.DontRequireReceiver);
+				other.transform.root.gameObject.SendMessage("Jump_Weightless", false, SendMessageOptions.DontRequireReceiver);
 				audio.Stop();
 			}
 		}

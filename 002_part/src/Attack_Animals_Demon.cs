@@ -485,7 +485,7 @@ public class Attack_Animals_Demon : MonoBehaviour
         }
     }
 
-    public virtual void Damage(int _damage)
+    public virtual void Damage(float _damage)
     {
         // Dead bosses ignore further damage, so Death runs only once.
         if (monster_States == Monster_States_Demon.Death)

@@ -129,6 +129,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 	public virtual void Check_State()
 	{
 		check_time += Time.deltaTime;
+		eat_time_check += Time.deltaTime;
 		if (monster_States == Monster_States_Gorilla.Ready)
 		{
 			Ready();
@@ -345,7 +346,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 		}
 	}
 
-	public virtual void Damage(int _damage)
+	public virtual void Damage(float _damage)
 	{
 		if (monster_States == Monster_States_Gorilla.Death)
 		{
@@ -393,7 +394,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 	{
 		if ((bool)(UnityEngine.Object)BloodEffect)
 		{
-			if ((UnityEngine.Object)_transform == (UnityEngine.Object)null)
+			if ((UnityEngine.Object)blood_position == (UnityEngine.Object)null)
 			{
 				return;
 			}

@@ -438,7 +438,7 @@ public class Attack_Animals_Gorilla_KingKong : MonoBehaviour
 
 
 
-	public virtual void Damage(int _damage)
+	public virtual void Damage(float _damage)
 	{
 
 		if (monster_States == Monster_States_Gorilla.Death) return;
@@ -509,7 +509,7 @@ public class Attack_Animals_Gorilla_KingKong : MonoBehaviour
 		
 		if(BloodEffect)
 		{
-            if (_transform == null) return;
+            if (blood_position == null) return;
 
 			GameObject  blood_Effect = Instantiate(BloodEffect, blood_position.position +  Vector3.down, Quaternion.identity) as GameObject;
 

@@ -250,7 +250,7 @@ public class Attack_Animals_Wyvern : MonoBehaviour {
 		effect_Sound.Effect_Sound_Play(0,true);
 	}
 	
-	public void Damage(int _damage){//대미지 받기
+	public void Damage(float _damage){//대미지 받기
 			if(monster_States == Monster_States_Wyvern.Death) return;
 			// A single hit is capped at damage_max.
 			if(_damage > damage_max ) _damage = (int)damage_max;

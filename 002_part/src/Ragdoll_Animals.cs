@@ -17,7 +17,7 @@ private int hunter_ID=-1;
 
 private  bool destroy_flag;
 	
-	public _ExtraShaders_Dissolve[] dissolve;
+	public ExtraShaders_Dissolve[] dissolve;
 
 private PhotonView _PhotonView;
 private bool first_flag;

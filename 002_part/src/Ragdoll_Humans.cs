@@ -10,7 +10,7 @@ public float distance_destroy=30;
 
 private Transform player;
 	
-	public _ExtraShaders_Dissolve[] dissolve;
+	public ExtraShaders_Dissolve[] dissolve;
 private bool destroy_flag;
 public  bool dontDestroy;
 private ThirdPersonController player_controller;

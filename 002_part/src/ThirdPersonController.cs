@@ -191,7 +191,7 @@ public class ThirdPersonController : MonoBehaviour
         if(runAnimation)
             _animation [runAnimation.name].wrapMode = WrapMode.Loop;
         if(howlAnimation)
-            _animation [runAnimation.name].wrapMode = WrapMode.Loop;
+            _animation [howlAnimation.name].wrapMode = WrapMode.Loop;
 
         if (BloodEffect2) BloodEffect2.SetActive(false);
 
@@ -874,7 +874,7 @@ public class ThirdPersonController : MonoBehaviour
                     flag_gorilla = false;
 
                 if (flag_gorilla)
-                    eat_animal.transform.root.SendMessage("Send_Eat", eat_value, SendMessageOptions.DontRequireReceiver);
+                    eat_animal.transform.root.SendMessage("Send_Eat", (float)eat_value, SendMessageOptions.DontRequireReceiver);
 
                 eat_animal = null;
                 eat = 0;
@@ -1287,7 +1287,7 @@ public class ThirdPersonController : MonoBehaviour
 
     public virtual void Set_Body_Size()
     {
-        int player_grade = ObscuredPrefs.GetInt("PLAYER_GRADE");
+        int player_grade = ObscuredPrefs.GetInt("PLAYER_GRADE_" + (ObscuredPrefs.GetInt("START_CHARACTER") - 1));
 
         // Kinds 0 and 1 grow faster per grade than the others. Set_Scale later caps the size at
         // 2.0 for kinds 0 and 1 and at 1.5 for the rest.

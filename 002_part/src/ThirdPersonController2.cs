@@ -436,11 +436,11 @@ public class ThirdPersonController2 : MonoBehaviour
 					// prefs; this object is left in place.
 					if(network_flag)
 					{
-						PlayerPrefs.SetInt("DEATH_COUNT", PlayerPrefs.GetInt("DEATH_COUNT")+1);
+						CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("DEATH_COUNT", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("DEATH_COUNT")+1);
 						
 						GameObject masterJoin = GameObject.Find("Master_Join");
 						
-						PlayerPrefs.SetString("RAGDOLL_NAME", ragdoll.gameObject.name);
+						CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("RAGDOLL_NAME", "Players/" + ragdoll.gameObject.name);
 						
 						if(masterJoin) masterJoin.SendMessage("Network_Create_Ragdoll", (GameObject)gameObject, SendMessageOptions.DontRequireReceiver);
 					}
@@ -459,7 +459,7 @@ public class ThirdPersonController2 : MonoBehaviour
 							
 							if(!string.IsNullOrEmpty(wolf_Texture))
 							{
-								go2.GetComponentInChildren<u>().ChangeTexture(wolf_Texture);
+								go2.GetComponentInChildren<LoadResources>().ChangeTexture(wolf_Texture);
 							}
 							
 							UnityEngine.Object.Destroy(gameObject);

@@ -18,7 +18,7 @@ public class Tigress_SittingIdle : MonoBehaviour
 					if(other.transform.root.gameObject.tag=="Ragdoll" && other.transform.root.gameObject.layer==LayerMask.NameToLayer("Ragdoll_No_Eat"))
 					{
 						enter_flag=true;
-						Camera.main.SendMessage("Mission_Accomplished", SendMessageOptions.DontRequireReceiver);
+						Camera.main.SendMessage("Start_Mission_Accomplished", SendMessageOptions.DontRequireReceiver);
 					}
 				}
 	public virtual void Main(){}

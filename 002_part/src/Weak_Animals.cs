@@ -82,11 +82,11 @@ public class Weak_Animals : MonoBehaviour
         walkSpeed += UnityEngine.Random.Range(0f, 0.5f);
         runSpeed += UnityEngine.Random.Range(0f, 1f);
     }
-    public void Damage(int _damage)
+    public void Damage(float _damage)
     {
         // status -99 marks the animal dead, so hits after death never spawn a second body.
         if (status == -99) return;
-        health -= _damage;
+        health -= (int)_damage;
 
         Blood();
         // Health is clamped to 0 before Death so synced health never goes negative.

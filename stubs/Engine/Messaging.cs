@@ -10,6 +10,12 @@ using UnityEngine;
 
 namespace StandIns
 {
+	// A host-side component (a test's recorder) that receives every message sent to its object.
+	public interface IReceiveAny
+	{
+		void Receive(string name, object[] args);
+	}
+
 	internal static class Messaging
 	{
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -65,6 +71,7 @@ namespace StandIns
 		internal static bool Deliver(MonoBehaviour mb, string name, object[] args, out bool delivered)
 		{
 			delivered = false;
+			if (mb is IReceiveAny any) { any.Receive(name, args); delivered = true; return true; }
 			var ms = Methods(mb.GetType(), name);
 			if (ms.Length == 0) return false;
 			MethodInfo pick = null;
