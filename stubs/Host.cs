@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Threading;
 using UnityEngine;
 
@@ -83,9 +84,19 @@ namespace StandIns
 					foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (!f.IsInitOnly && !f.IsLiteral)
 							f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					t.TypeInitializer?.Invoke(null, null);
+					if (t.TypeInitializer != null) Rerun(t.TypeInitializer);
 				}
 			UnityEngine.Random.Seed(seed);
+		}
+
+		// Calls a static initializer again (reflection's Invoke does not re-run one that has run).
+		static void Rerun(ConstructorInfo cctor)
+		{
+			var dm = new DynamicMethod("rerun", null, Type.EmptyTypes, cctor.DeclaringType.Module, true);
+			var il = dm.GetILGenerator();
+			il.Emit(OpCodes.Call, cctor);
+			il.Emit(OpCodes.Ret);
+			((Action)dm.CreateDelegate(typeof(Action)))();
 		}
 
 		static bool IsGame(Assembly a)
