@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Grade text over a player, on a child of the player prefab.
+/// </summary>
+public class ChatParticipant : MonoBehaviour {
+
+	public UILabel label_grade;
+
+	public void Set_hudText_Grade(string grade)
+	{
+		if(label_grade == null)
+		{
+			label_grade = GetComponentInChildren<UILabel>();
+		}
+
+		if(label_grade != null)
+		{
+			label_grade.text = grade;
+		}
+	}
+}

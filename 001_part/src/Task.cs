@@ -1,0 +1,2 @@
+// Work queued by Perform.OnMainThread.
+public delegate void Task();
