@@ -3,6 +3,7 @@
 // builds the title scene and runs it, printing the game's log and each scene load it is asked for.
 using System;
 using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
 using StandIns;
 using UnityEngine;
 
@@ -19,6 +20,8 @@ static class Program
 		Host.RunUntil(() => Host.CallsTo("Application.LoadLevel").Count > 0, 600);
 		string next = (string)Host.CallsTo("Application.LoadLevel")[0].Args[0];
 		Console.WriteLine("-- load scene: " + next + " (at " + Time.time.ToString("0.00") + " s)");
+		foreach (var key in new[] { "PLAYER_START_TIME", "SCREEN_WIDTH", "SCREEN_HEIGHT", "PLAYER_JOIN_COUNT" })
+			Console.WriteLine("   first-run pref " + key + " = " + (key == "PLAYER_START_TIME" ? ObscuredPrefs.GetString(key) : ObscuredPrefs.GetInt(key).ToString()));
 
 		Console.WriteLine("== scene: " + next);
 		Host.ClearScene();
