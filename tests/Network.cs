@@ -421,6 +421,7 @@ public class NetworkTests : GameTest
 		anim.AddClip(clip);
 		anim.AddClip(idle);
 		var tpc = Attach<ThirdPersonController>(pg, t => { t._animation = anim; t.howlAnimation = clip; t.idleAnimation = idle; });
+		Assert.Equal(WrapMode.Loop, anim["howl"].wrapMode);
 		howl.Button_Howl();
 		Assert.False(tpc.isControllable);
 		Assert.True(anim.IsPlaying("howl"));
