@@ -144,7 +144,7 @@ public class NetworkTests : GameTest
 		var m = JoinRig("Field");
 		Make<LoadSceneObject>("Boss spot", l => l.load_object_name = "Boss");
 		Assert.True(Host.RunUntil(() => PhotonNetwork.room != null));
-		var spot = m.respawn_positions[1].transform.GetChild(0);
+		var spot = m.respawn_positions[1].transform.Find("Point_1");
 		Assert.Equal(new object[] { "Players/velociraptor_2", spot.position, spot.rotation, 0 }, Args("PhotonNetwork.Instantiate")[0]);
 		Assert.Equal(30f, ((Vector2)Camera.main.GetComponent<Rec>().Arg("Set_originRotation")).x, 3);
 		Assert.Equal(20f, ((Vector2)Camera.main.GetComponent<Rec>().Arg("Set_originRotation")).y);

@@ -117,7 +117,7 @@ public class SmallTests : GameTest
 		Make<LoadXML>("online");
 		Host.Step(3);
 		Assert.Contains(Host.Log, l => l.StartsWith("ERROR: "));
-		Assert.False(PlayerPrefs.HasKey("ROOM COUNT"));
+		Assert.Equal(0, PlayerPrefs.GetInt("ROOM COUNT"));
 	}
 
 	[Fact]

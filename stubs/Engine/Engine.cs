@@ -78,7 +78,7 @@ namespace StandIns
 		internal static bool Serialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+			return f.IsPublic;
 		}
 
 		internal static void Awaken(MonoBehaviour mb)
@@ -140,7 +140,6 @@ namespace StandIns
 			foreach (var mb in Behaviours()) if (Live(mb)) Messaging.CallLifecycle(mb, "LateUpdate");
 			Host.GuiText.Clear();
 			foreach (var mb in Behaviours()) if (Live(mb)) Messaging.CallLifecycle(mb, "OnGUI");
-			GuiInput.EndFrame();
 			RunDestroys();
 		}
 

@@ -35,7 +35,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _activeSelf; } }
 
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get
 			{
@@ -76,7 +76,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>() { return components.Where(c => c is T && !c._destroyed).Cast<T>().ToArray(); }
+		internal T[] GetComponents<T>() { return components.Where(c => c is T && !c._destroyed).Cast<T>().ToArray(); }
 
 		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
 		{
@@ -98,11 +98,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T[] GetComponentsInChildren<T>()
 		{
-			return SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
+			return SelfAndDescendants(false).SelectMany(g => g.GetComponents<T>()).ToArray();
 		}
 
 		public Component[] GetComponentsInChildren(Type type)

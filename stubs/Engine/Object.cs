@@ -16,9 +16,6 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-
 	public class Object
 	{
 		internal string _name = "";
@@ -53,8 +50,6 @@ namespace UnityEngine
 		{
 			return Engine.Clone(original, position, rotation, null);
 		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 
@@ -94,9 +89,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 		public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type type) { return _gameObject.GetComponentsInChildren(type); }
-		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 
 		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
@@ -110,10 +103,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public HingeJoint hingeJoint { get { return GetComponent<HingeJoint>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 	}
 
 	public class Behaviour : Component
@@ -143,19 +132,14 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Coroutines.Start(this, routine); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			var m = Messaging.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+			var m = Messaging.FindMethod(GetType(), methodName, 0);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			var r = m.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
+			var r = m.Invoke(this, null) as IEnumerator;
 			return r == null ? null : Coroutines.Start(this, r);
 		}
 
-		public void StopAllCoroutines() { Coroutines.StopAll(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -175,9 +159,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 }
 
 namespace StandIns

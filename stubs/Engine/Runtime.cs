@@ -24,10 +24,7 @@ namespace UnityEngine
 		public static float time { get { return (float)Engine.time; } }
 		public static float deltaTime { get; internal set; } = 1f / 60f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return (float)Engine.fixedTime; } }
-		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get { return Engine.frameCount; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.time; } }
+		internal static int frameCount { get { return Engine.frameCount; } }
 	}
 
 	public static class Debug
@@ -40,7 +37,7 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Host.Print(Text(message)); }
-		public static void LogWarning(object message) { Host.Print(Text(message)); }
+		internal static void LogWarning(object message) { Host.Print(Text(message)); }
 		public static void LogError(object message) { Host.Error(Text(message)); }
 	}
 
@@ -51,7 +48,6 @@ namespace UnityEngine
 		public static int loadedLevel { get { return Host.LevelIndex; } }
 		public static string loadedLevelName { get { return Host.LevelName; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool isPlaying { get { return true; } }
 
 		public static void LoadLevel(int index) { Host.Record("Application.LoadLevel", index); }
 		public static void LoadLevel(string name) { Host.Record("Application.LoadLevel", name); }
@@ -59,12 +55,6 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			Host.Record("Application.LoadLevelAsync", name);
-			return new AsyncOperation();
-		}
-
-		public static AsyncOperation LoadLevelAsync(int index)
-		{
-			Host.Record("Application.LoadLevelAsync", index);
 			return new AsyncOperation();
 		}
 
@@ -76,16 +66,9 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction, IYieldWait
 	{
 		readonly int startFrame = Engine.frameCount;
-		public bool allowSceneActivation { get; set; } = true;
 		public bool isDone { get { return Engine.frameCount >= startFrame + 2; } }
 		public float progress { get { return isDone ? 1f : Engine.frameCount >= startFrame + 1 ? 0.9f : 0f; } }
 		bool IYieldWait.Ready { get { return isDone; } }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
@@ -108,13 +91,10 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static float GetAxisRaw(string axisName) { return Host.axes.TryGetValue(axisName, out var v) ? v : 0f; }
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
-		public static bool GetButton(string name) { return Host.buttons.TryGetValue(name, out var s) && s.held; }
 		public static bool GetButtonDown(string name) { return Host.buttons.TryGetValue(name, out var s) && s.held && s.frame == Time.frameCount; }
 		public static bool GetButtonUp(string name) { return Host.buttons.TryGetValue(name, out var s) && !s.held && s.frame == Time.frameCount; }
 		public static bool GetKey(KeyCode key) { return Host.keys.TryGetValue(key, out var s) && s.held; }
 		public static bool GetKeyDown(KeyCode key) { return Host.keys.TryGetValue(key, out var s) && s.held && s.frame == Time.frameCount; }
-		public static bool GetKeyUp(KeyCode key) { return Host.keys.TryGetValue(key, out var s) && !s.held && s.frame == Time.frameCount; }
 		public static int touchCount { get { return Host.TouchCount; } }
 	}
 
@@ -122,19 +102,10 @@ namespace UnityEngine
 	{
 		static Dictionary<string, object> store = new Dictionary<string, object>();
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return store.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
+		public static int GetInt(string key) { return store.TryGetValue(key, out var v) && v is int i ? i : 0; }
 		public static void SetInt(string key, int value) { store[key] = value; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return store.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
-		public static void SetFloat(string key, float value) { store[key] = value; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { return store.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
+		public static string GetString(string key) { return store.TryGetValue(key, out var v) && v is string s ? s : ""; }
 		public static void SetString(string key, string value) { store[key] = value; }
-		public static bool HasKey(string key) { return store.ContainsKey(key); }
-		public static void DeleteKey(string key) { store.Remove(key); }
-		public static void DeleteAll() { store.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Resources
@@ -155,8 +126,6 @@ namespace UnityEngine
 			if (assets.TryGetValue(path, out var a)) return systemTypeInstance.IsInstanceOfType(a) ? a : null;
 			return systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object) ? Load(path) : null;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 	}
 
 	public struct LayerMask
@@ -196,8 +165,6 @@ namespace UnityEngine
 		}
 
 		public static Camera mainCamera { get { return main; } }
-
-		public float fieldOfView = 60f;
 	}
 
 	public static class GUI
@@ -207,17 +174,12 @@ namespace UnityEngine
 			Host.GuiText.Add(text);
 			return GuiInput.Take(text);
 		}
-
-		public static void Label(Rect position, string text) { Host.GuiText.Add(text); }
 	}
 
 	public static class GUILayout
 	{
-		public static void Label(string text, params GUILayoutOption[] options) { Host.GuiText.Add(text); }
-		public static bool Button(string text, params GUILayoutOption[] options) { Host.GuiText.Add(text); return GuiInput.Take(text); }
+		public static void Label(string text) { Host.GuiText.Add(text); }
 	}
-
-	public sealed class GUILayoutOption { }
 }
 
 namespace StandIns
@@ -227,7 +189,5 @@ namespace StandIns
 		internal static List<string> pressed = new List<string>();
 
 		internal static bool Take(string caption) { return pressed.Remove(caption); }
-
-		internal static void EndFrame() { }
 	}
 }

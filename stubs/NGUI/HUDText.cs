@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class HUDText : MonoBehaviour
 {
-	[SerializeField] string mListLabel = "";
+	string mListLabel = "";
 
 	public string Get_mList_Label() { return mListLabel; }
 

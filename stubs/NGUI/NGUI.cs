@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class UILabel : MonoBehaviour
 {
-	[SerializeField] string mText = "";
+	string mText = "";
 
 	public Color color = Color.white;
 
@@ -27,7 +27,7 @@ public class UISprite : MonoBehaviour
 // value and sliderValue (the older name) are one value, kept within 0..1.
 public class UISlider : MonoBehaviour
 {
-	[SerializeField] float mValue = 1f;
+	float mValue = 1f;
 
 	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 	public float sliderValue { get { return mValue; } set { this.value = value; } }
@@ -37,7 +37,7 @@ public class UISlider : MonoBehaviour
 public class UIToggle : MonoBehaviour
 {
 	public bool startsActive;
-	[SerializeField] bool mValue;
+	bool mValue;
 	[NonSerialized] bool valueSet;
 
 	public bool value { get { return mValue; } set { mValue = value; valueSet = true; } }
@@ -50,7 +50,7 @@ public class UIToggle : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-	[SerializeField] string mValue = "";
+	string mValue = "";
 
 	public string value { get { return mValue; } set { mValue = value ?? ""; } }
 }
@@ -58,7 +58,7 @@ public class UIInput : MonoBehaviour
 public class UIPopupList : MonoBehaviour
 {
 	public List<string> items = new List<string>();
-	[SerializeField] string mValue = "";
+	string mValue = "";
 
 	public string value { get { return mValue; } set { mValue = value; } }
 }

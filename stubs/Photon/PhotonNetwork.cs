@@ -343,7 +343,7 @@ public static class PhotonNetwork
 		if (asset == null) { Debug.LogError("Failed to Instantiate prefab: " + path + ". Verify the Prefab is in a Resources folder."); return null; }
 		return (GameObject)Engine.Clone(asset, position, rotation, g =>
 		{
-			var views = g.GetComponentsInChildren<PhotonView>(true);
+			var views = g.SelfAndDescendants(true).SelectMany(x => x.GetComponents<PhotonView>()).ToArray();
 			if (views.Length == 0) views = new[] { g.AddComponent<PhotonView>() };
 			foreach (var v in views)
 			{
