@@ -148,7 +148,7 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void P1_Walks_along_the_camera_jumps_and_floats_in_a_weightless_zone()
 	{
-		Scene().transform.rotation = Quaternion.Euler(0, 90, 0);
+		Scene().transform.eulerAngles = new Vector3(0, 90, 0);
 		var p = Player();
 		var cc = p.GetComponent<CharacterController>();
 		var ui = Make<Player_AttacOnOff>("Buttons");
@@ -157,7 +157,7 @@ public class PlayerTests : GameTest
 		Assert.True(p.transform.position.x > 1f);
 		Assert.Equal(0f, p.transform.position.z, 3);
 		Assert.Equal(CharacterState.Walking, p._characterState);
-		Stick.position = Vector2.zero;
+		Stick.position = new Vector2(0, 0);
 		ui.Jump(); Host.Step();
 		Assert.Equal(Mathf.Sqrt(40), cc.velocity.y, 3);
 		Host.Advance(1f);
@@ -248,10 +248,10 @@ public class PlayerTests : GameTest
 	{
 		Scene();
 		var p = Player();
-		var wolf = Prey("Wolf", 4, Vector3.one);
+		var wolf = Prey("Wolf", 4, new Vector3(1, 1, 1));
 		wolf.gameObject.tag = "OurWolf";
 		var tail = Obj("Tail", null, "Animal"); tail.transform.parent = p.transform;
-		var deer = Prey("Deer", 3, Vector3.one);
+		var deer = Prey("Deer", 3, new Vector3(1, 1, 1));
 		Host.Step(2);
 		p.SendMessage("OnTriggerEnter", wolf);
 		p.SendMessage("OnTriggerEnter", tail.AddComponent<SphereCollider>());
@@ -654,7 +654,7 @@ public class PlayerTests : GameTest
 		Assert.True(mine.rigidbody.useGravity);
 		Assert.False(copy.isControll);
 		Assert.True(copy.body_collider.isTrigger);
-		var rot = Quaternion.Euler(0, 90, 0);
+		var rot = Quaternion.LookRotation(Vector3.right);
 		Host.FeedStream(view, new Vector3(5, 0, 5), rot, "run", 1.2f, PET_WOLF.Attack, 6, 1);
 		Near(new Vector3(5, 0, 5), copy.transform.position);
 		Assert.Equal(1.108f, copy.transform.localScale.x, 4);
@@ -715,10 +715,10 @@ public class PlayerTests : GameTest
 		foreach (var layer in new[] { "Player", "Player_1" })
 		{
 			var p = Net("Me", "Player", layer, 1001);
-			p.transform.position = Vector3.one;
+			p.transform.position = new Vector3(1, 1, 1);
 			var leg = Obj("Leg"); leg.transform.parent = p.transform;
 			area.SendMessage("OnTriggerEnter", leg.AddComponent<SphereCollider>());
-			Near(layer == "Player" ? exit.transform.position : Vector3.one, p.transform.position);
+			Near(layer == "Player" ? exit.transform.position : new Vector3(1, 1, 1), p.transform.position);
 		}
 	}
 }

@@ -61,7 +61,7 @@ public class PopupTests : GameTest
 		Assert.Same(root.transform, map.transform.parent);
 		Assert.Single(GameObject.FindGameObjectsWithTag("Popup_Map"));
 		Assert.Equal(1, player.Count("AttackOFF"));
-		Assert.Equal(Vector2.zero, joy.position);
+		Assert.Equal(new Vector2(0, 0), joy.position);
 		Assert.Equal(false, cam.Arg("CharacterHUD_SetOnOff"));
 		Assert.Empty(Host.Errors);
 	}

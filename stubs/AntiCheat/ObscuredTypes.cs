@@ -25,7 +25,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	}
 
 	[Serializable]
-	public struct ObscuredInt : IEquatable<ObscuredInt>
+	public struct ObscuredInt
 	{
 		int value;
 
@@ -34,16 +34,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredInt(int v) { return new ObscuredInt(v); }
 		public static implicit operator int(ObscuredInt o) { return o.value; }
 		public static ObscuredInt operator ++(ObscuredInt o) { return new ObscuredInt(o.value + 1); }
-		public static ObscuredInt operator --(ObscuredInt o) { return new ObscuredInt(o.value - 1); }
-
-		public bool Equals(ObscuredInt o) { return o.value == value; }
-		public override bool Equals(object o) { return o is ObscuredInt x && x.value == value; }
-		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(CultureInfo.InvariantCulture); }
 	}
 
 	[Serializable]
-	public struct ObscuredFloat : IEquatable<ObscuredFloat>
+	public struct ObscuredFloat
 	{
 		float value;
 
@@ -51,12 +46,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredFloat(float v) { return new ObscuredFloat(v); }
 		public static implicit operator float(ObscuredFloat o) { return o.value; }
-		public static ObscuredFloat operator ++(ObscuredFloat o) { return new ObscuredFloat(o.value + 1f); }
-		public static ObscuredFloat operator --(ObscuredFloat o) { return new ObscuredFloat(o.value - 1f); }
-
-		public bool Equals(ObscuredFloat o) { return o.value.Equals(value); }
-		public override bool Equals(object o) { return o is ObscuredFloat x && x.value.Equals(value); }
-		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(CultureInfo.InvariantCulture); }
 	}
 }

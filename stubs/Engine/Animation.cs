@@ -23,7 +23,7 @@ namespace UnityEngine
 
 		internal AnimationState(AnimationClip clip) { this.clip = clip; }
 
-		public float time { get { return _time; } set { _time = value; } }
+		public float time { get { return _time; } }
 		public float length { get { return clip == null ? 0f : clip.length; } }
 		public float speed { get; set; } = 1f;
 		public WrapMode wrapMode { get; set; }
@@ -62,17 +62,15 @@ namespace UnityEngine
 			}
 		}
 
-		// Host-side: adds a clip under a name (replacing one of that name); the first becomes `clip`.
-		public void AddClip(AnimationClip clip, string newName)
+		// Host-side: adds a clip under its name (replacing one of that name); the first becomes `clip`.
+		public void AddClip(AnimationClip clip)
 		{
-			int i = names.IndexOf(newName);
+			int i = names.IndexOf(clip.name);
 			if (i >= 0) { clips[i] = clip; }
-			else { names.Add(newName); clips.Add(clip); }
-			States[newName] = new AnimationState(clip);
+			else { names.Add(clip.name); clips.Add(clip); }
+			States[clip.name] = new AnimationState(clip);
 			if (this.clip == null) this.clip = clip;
 		}
-
-		public void AddClip(AnimationClip clip) { AddClip(clip, clip.name); }
 
 		public AnimationState this[string name]
 		{

@@ -15,8 +15,6 @@ namespace UnityEngine
 		internal bool isAsset;
 		string _tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, false) { }
 
 		internal GameObject(string name, bool asset)

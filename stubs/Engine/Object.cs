@@ -53,8 +53,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 
-		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
 		public static Object FindObjectOfType(Type type)
@@ -85,11 +83,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 		public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return _gameObject.GetComponentsInChildren(type); }
 
 		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
@@ -102,7 +98,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public HingeJoint hingeJoint { get { return GetComponent<HingeJoint>(); } }
 	}
 
 	public class Behaviour : Component

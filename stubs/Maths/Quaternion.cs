@@ -10,15 +10,13 @@ namespace UnityEngine
 	{
 		private const double DegToRad = System.Math.PI / 180.0;
 		private const double RadToDeg = 180.0 / System.Math.PI;
-		// Dot products above this count as the same rotation.
-		private const float SameRotationDot = 0.999999f;
 
-		public float x;
-		public float y;
-		public float z;
-		public float w;
+		internal float x;
+		internal float y;
+		internal float z;
+		internal float w;
 
-		public Quaternion(float x, float y, float z, float w)
+		internal Quaternion(float x, float y, float z, float w)
 		{
 			this.x = x;
 			this.y = y;
@@ -28,7 +26,7 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public static Quaternion Euler(float x, float y, float z)
+		internal static Quaternion Euler(float x, float y, float z)
 		{
 			Quaternion aroundX = AxisRotation(x, 1, 0, 0);
 			Quaternion aroundY = AxisRotation(y, 0, 1, 0);
@@ -36,7 +34,7 @@ namespace UnityEngine
 			return aroundY * aroundX * aroundZ;
 		}
 
-		public static Quaternion Euler(Vector3 euler)
+		internal static Quaternion Euler(Vector3 euler)
 		{
 			return Euler(euler.x, euler.y, euler.z);
 		}
@@ -48,7 +46,7 @@ namespace UnityEngine
 			return new Quaternion(s * ax, s * ay, s * az, (float)System.Math.Cos(half));
 		}
 
-		public Vector3 eulerAngles
+		internal Vector3 eulerAngles
 		{
 			get
 			{
@@ -90,10 +88,6 @@ namespace UnityEngine
 					WrapDegrees(yaw * RadToDeg),
 					WrapDegrees(roll * RadToDeg));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		private static float WrapDegrees(double degrees)
@@ -113,7 +107,7 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		internal static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			double length = System.Math.Sqrt((double)axis.x * axis.x + (double)axis.y * axis.y + (double)axis.z * axis.z);
 			if (length < 1e-6)
@@ -134,7 +128,7 @@ namespace UnityEngine
 			return LookRotation(forward, Vector3.up);
 		}
 
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 ahead = forward.normalized;
 			if (ahead.sqrMagnitude < 1e-10f)
@@ -246,44 +240,7 @@ namespace UnityEngine
 				a.w + (b.w - a.w) * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			double cos = Dot(a, b);
-			if (cos < 0.0)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				cos = -cos;
-			}
-			if (cos > 0.9995)
-			{
-				// Nearly the same: a straight blend is accurate enough.
-				return Lerp(a, b, t);
-			}
-			double theta = System.Math.Acos(cos);
-			double sinTheta = System.Math.Sin(theta);
-			double wa = System.Math.Sin((1.0 - t) * theta) / sinTheta;
-			double wb = System.Math.Sin(t * theta) / sinTheta;
-			return Normalised(new Quaternion(
-				(float)(a.x * wa + b.x * wb),
-				(float)(a.y * wa + b.y * wb),
-				(float)(a.z * wa + b.z * wb),
-				(float)(a.w * wa + b.w * wb)));
-		}
-
-		// Angle in degrees between two rotations.
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			double cos = System.Math.Abs(Dot(a, b));
-			if (cos > SameRotationDot)
-			{
-				return 0f;
-			}
-			if (cos > 1.0) cos = 1.0;
-			return (float)(System.Math.Acos(cos) * 2.0 * RadToDeg);
-		}
-
-		public static Quaternion Inverse(Quaternion q)
+		internal static Quaternion Inverse(Quaternion q)
 		{
 			double lenSq = Dot(q, q);
 			if (lenSq < 1e-20)
@@ -317,16 +274,6 @@ namespace UnityEngine
 				v.x + q.w * tx + (q.y * tz - q.z * ty),
 				v.y + q.w * ty + (q.z * tx - q.x * tz),
 				v.z + q.w * tz + (q.x * ty - q.y * tx));
-		}
-
-		public static bool operator ==(Quaternion a, Quaternion b)
-		{
-			return Dot(a, b) > SameRotationDot;
-		}
-
-		public static bool operator !=(Quaternion a, Quaternion b)
-		{
-			return !(a == b);
 		}
 
 		public override bool Equals(object other)

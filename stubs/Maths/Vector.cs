@@ -22,21 +22,12 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = 0f;
-		}
-
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
-		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+		internal static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 
 		public float sqrMagnitude
 		{
@@ -61,17 +52,12 @@ namespace UnityEngine
 			}
 		}
 
-		public void Normalize()
-		{
-			this = normalized;
-		}
-
-		public static float Dot(Vector3 a, Vector3 b)
+		internal static float Dot(Vector3 a, Vector3 b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z;
 		}
 
-		public static Vector3 Cross(Vector3 a, Vector3 b)
+		internal static Vector3 Cross(Vector3 a, Vector3 b)
 		{
 			return new Vector3(
 				a.y * b.z - a.z * b.y,
@@ -91,20 +77,6 @@ namespace UnityEngine
 				a.x + (b.x - a.x) * t,
 				a.y + (b.y - a.y) * t,
 				a.z + (b.z - a.z) * t);
-		}
-
-		// Angle in degrees between the two directions (0 when either has no length).
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			double lengths = System.Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
-			if (lengths < 1e-15)
-			{
-				return 0f;
-			}
-			double cos = Dot(from, to) / lengths;
-			if (cos > 1.0) cos = 1.0;
-			if (cos < -1.0) cos = -1.0;
-			return (float)(System.Math.Acos(cos) * (180.0 / System.Math.PI));
 		}
 
 		// Turns the direction of current towards target by at most maxRadiansDelta,
@@ -186,11 +158,6 @@ namespace UnityEngine
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
-		public static Vector3 operator -(Vector3 a)
-		{
-			return new Vector3(-a.x, -a.y, -a.z);
-		}
-
 		public static Vector3 operator *(Vector3 a, float d)
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
@@ -214,16 +181,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b)
 		{
 			return !(a == b);
-		}
-
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
-		}
-
-		public static implicit operator Vector3(Vector2 v)
-		{
-			return new Vector3(v.x, v.y, 0f);
 		}
 
 		public override bool Equals(object other)
@@ -250,8 +207,6 @@ namespace UnityEngine
 	[System.Serializable]
 	public struct Vector2
 	{
-		private const float EqualityTolerance = 9.99999944E-11f;
-
 		public float x;
 		public float y;
 
@@ -261,49 +216,7 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-
-		public float magnitude
-		{
-			get { return (float)System.Math.Sqrt(x * x + y * y); }
-		}
-
-		public static Vector2 operator +(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x + b.x, a.y + b.y);
-		}
-
-		public static Vector2 operator -(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x - b.x, a.y - b.y);
-		}
-
-		public static Vector2 operator -(Vector2 a)
-		{
-			return new Vector2(-a.x, -a.y);
-		}
-
-		public static Vector2 operator *(Vector2 a, float d)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static Vector2 operator *(float d, Vector2 a)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static bool operator ==(Vector2 a, Vector2 b)
-		{
-			float dx = a.x - b.x;
-			float dy = a.y - b.y;
-			return dx * dx + dy * dy < EqualityTolerance;
-		}
-
-		public static bool operator !=(Vector2 a, Vector2 b)
-		{
-			return !(a == b);
-		}
+		internal static Vector2 zero { get { return new Vector2(0f, 0f); } }
 
 		public override bool Equals(object other)
 		{

@@ -30,7 +30,7 @@ public class UISlider : MonoBehaviour
 	float mValue = 1f;
 
 	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
-	public float sliderValue { get { return mValue; } set { this.value = value; } }
+	public float sliderValue { set { this.value = value; } }
 }
 
 // A toggle not set by its start takes startsActive as its value then.

@@ -26,7 +26,6 @@ public enum DisconnectCause { ExceptionOnConnect, TimeoutDisconnect, DisconnectB
 public class RoomOptions
 {
 	public byte maxPlayers;
-	public override string ToString() { return "RoomOptions(maxPlayers " + maxPlayers + ")"; }
 }
 
 public class TypedLobby { }

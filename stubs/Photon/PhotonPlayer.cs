@@ -13,7 +13,7 @@ public class PhotonPlayer
 		this.name = name;
 	}
 
-	public string name { get; set; }
+	public string name { get; internal set; }
 	public int ID { get { return id; } }
 
 	// A player of the current room by actor number, else null.
@@ -34,16 +34,13 @@ public class RoomInfo
 
 	public string name { get { return r.name; } }
 	public int playerCount { get { return r.players.Count; } }
-	public int maxPlayers { get { return r.max; } }
-
-	public override string ToString() { return "Room: '" + r.name + "' " + (r.visible ? "visible" : "hidden") + "," + (r.open ? "open" : "closed") + " " + r.players.Count + "/" + r.max + " players."; }
 }
 
 public class Room : RoomInfo
 {
 	internal Room(ServerRoom r) : base(r) { }
 
-	public new int maxPlayers
+	public int maxPlayers
 	{
 		get { return r.max; }
 		set { Host.Record("Room.maxPlayers", r.name, value); r.max = value; }

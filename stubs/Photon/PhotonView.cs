@@ -15,9 +15,9 @@ public class PunRPC : Attribute { }
 
 public class PhotonMessageInfo
 {
-	public PhotonPlayer sender;
-	public PhotonView photonView;
-	public double timestamp;
+	internal PhotonPlayer sender;
+	internal PhotonView photonView;
+	internal double timestamp;
 
 	internal PhotonMessageInfo(PhotonPlayer sender, PhotonView view)
 	{

@@ -67,7 +67,6 @@ namespace GoogleMobileAds.Api
 		}
 
 		public void Show() { Host.Record("InterstitialAd.Show"); loaded = false; }
-		public void Destroy() { Host.Record("InterstitialAd.Destroy"); loaded = false; }
 	}
 }
 
