@@ -324,13 +324,16 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
-	public void B7_Eating_gorilla_survives_a_lethal_hit_even_without_blood_position()
+	public void B7_Eating_gorilla_and_KingKong_survive_a_lethal_hit_even_without_blood_position()
 	{
 		var g = Rig<Attack_Animals_Gorilla>(a => { a.BloodEffect = Host.NewPrefab("Blood"); a.monster_States = G.Eating; a.health = 20; }, control: false);
+		var k = Rig<Attack_Animals_Gorilla_KingKong>(a => { a.BloodEffect = Host.NewPrefab("Blood"); a.monster_States = G.Eating; a.health = 20; }, control: false);
 		Host.Step();
 		g.SendMessage("Damage", 100f);
+		k.SendMessage("Damage", 100f);
 		Assert.Equal(1f, g.health);
-		Assert.False(R(g).Got("Last_Damage"));
+		Assert.Equal(1f, k.health);
+		Assert.False(R(g).Got("Last_Damage") || R(k).Got("Death_Kingkong"));
 		Assert.Empty(Host.Errors);
 	}
 
