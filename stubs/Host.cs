@@ -118,8 +118,6 @@ namespace StandIns
 			Messaging.SendToAll(message, new[] { arg });
 		}
 
-		public static void SendToAll(string message) { Messaging.SendToAll(message, null); }
-
 		// A GameObject outside the scene (a prefab): never messaged, awoken or found.
 		public static GameObject NewPrefab(string name) { return new GameObject(name, true); }
 
