@@ -234,7 +234,6 @@ namespace StandIns
 			else copy._transform.position = source._transform.position;
 			if (rotation.HasValue) copy._transform.rotation = rotation.Value;
 			else copy._transform.rotation = source._transform.rotation;
-			copy._transform.localScale = source._transform.localScale;
 			foreach (var x in copy.SelfAndDescendants(true)) Register(x);
 			beforeAwake?.Invoke(copy);
 			if (copy.activeInHierarchy) Activated(copy);
