@@ -153,22 +153,26 @@ public class PreyTests : GameTest
 	}
 
 	[Fact]
-	public void R5_Stopped_spawner_restarts_after_60_s_only_with_no_fantasy_animal_left()
+	public void R5_Spawner_sends_a_wave_and_restarts_after_60_s_only_with_no_fantasy_animal_left()
 	{
-		var sp = Make<Respawn_Animals>("Spawner", s => s.enabled = false);
+		Host.EnterRoom("r");
+		Prefab<Transform>("Fantasy/Griffin").gameObject.tag = "Fantasy_AttackAnimal";
+		var sp = Make<Respawn_Animals>("Spawner", s => { s.animals = new[] { "Fantasy/Griffin" }; s.transform.position = new Vector3(3, 0, 4); });
 		Attach<Respawn_Animals_OnOff>(sp.gameObject);
-		Host.Advance(59.5f);
+		Host.Step();
+		Assert.Equal(new Vector3(3, 0, 4), GameObject.FindWithTag("Fantasy_AttackAnimal").transform.position);
 		Assert.False(sp.enabled);
-		Host.Advance(0.6f);
-		Assert.True(sp.enabled);
-		sp.SendMessage("Set_Respawn_Animals", false);
-		Assert.False(sp.enabled);
-		var griffin = Obj("Griffin", "Fantasy_AttackAnimal");
 		Host.Advance(61);
-		Assert.False(sp.enabled);
-		Object.Destroy(griffin);
+		Assert.Single(Host.CallsTo("PhotonNetwork.InstantiateSceneObject"));
+		Object.Destroy(GameObject.FindWithTag("Fantasy_AttackAnimal"));
 		Host.Advance(60);
+		Assert.Equal(2, Host.CallsTo("PhotonNetwork.InstantiateSceneObject").Count());
+		Assert.False(sp.enabled);
+		Host.SetMasterClient(Host.AddRemotePlayer("p2"));
+		sp.SendMessage("Set_Respawn_Animals", true);
+		Host.Step();
 		Assert.True(sp.enabled);
+		Assert.Equal(2, Host.CallsTo("PhotonNetwork.InstantiateSceneObject").Count());
 	}
 
 	[Fact]

@@ -126,10 +126,16 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void S4_No_saved_slot_offers_create_only()
+	public void S4_No_saved_slot_offers_create_only_and_the_server_switches_ads_off()
 	{
+		ObscuredPrefs.SetInt("ADMOB_INTERTITIAL_FLAG", 1);
+		ObscuredPrefs.SetInt("ADMOB_BANNER_FLAG", 1);
+		Make<Admob_Interstitial>("Interstitial");
+		Make<Admob>("Admob");
 		var t = Title();
 		Host.Step();
+		Assert.DoesNotContain(Host.Calls, c => c.Api.EndsWith(".ctor"));
+		Assert.True(Admob.bannerView == null && Admob_Interstitial.interstitial_end == null);
 		Assert.True(t.button_create.activeSelf);
 		Assert.False(t.button_start.activeSelf || t.button_delete.activeSelf || t.button_friend.activeSelf);
 		Assert.Equal("", t.label_character_info.text);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using GoogleMobileAds.Api;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Banner ad. Screens Show/Hide/Destroy it through the static field.
@@ -12,6 +13,12 @@ public class Admob : MonoBehaviour {
 
 	void Start()
 	{
+		// The server's switch (Load_Server_Info): 1 turns the banner off.
+		if(ObscuredPrefs.GetInt("ADMOB_BANNER_FLAG") == 1)
+		{
+			return;
+		}
+
 		bannerView = new BannerView(adUnitId);
 		bannerView.LoadAd();
 	}

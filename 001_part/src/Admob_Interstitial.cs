@@ -1,5 +1,6 @@
 using UnityEngine;
 using GoogleMobileAds.Api;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Full-screen ad shown by Scene_Start_Game when a game asked for it.
@@ -12,6 +13,12 @@ public class Admob_Interstitial : MonoBehaviour {
 
 	void Start()
 	{
+		// The server's switch (Load_Server_Info): 1 turns the interstitial off.
+		if(ObscuredPrefs.GetInt("ADMOB_INTERTITIAL_FLAG") == 1)
+		{
+			return;
+		}
+
 		interstitial_end = new InterstitialAd(adUnitId);
 		interstitial_end.LoadAd();
 	}
