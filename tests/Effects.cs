@@ -172,11 +172,10 @@ public class EffectTests : GameTest
 		ObscuredPrefs.SetInt("DEATH_COUNT", 1);
 		ObscuredPrefs.SetString("PLAYER_ANIMAL", "Players/X");
 		Prefab<Rec>("Players/X");
-		var gray = MainCamera().gameObject.AddComponent<GrayscaleEffect>();
+		MainCamera();
+		MasterJoin();
+		var gray = Camera.main.GetComponent<GrayscaleEffect>();
 		var label = Make<UILabel>("Label Count");
-		var spawns = Obj("Spawns");
-		Child(spawns, "P1").transform.position = new Vector3(10, 0, 0);
-		Make<Master_Join>("Master_Join", m => { m.enabled = false; m.respawn_positions = new[] { spawns }; });
 		var rag = DeathRagdoll(PhotonNetwork.player.ID);
 		var skin = rag.GetComponentInChildren<ExtraShaders_Dissolve>();
 		Host.Step();
@@ -191,8 +190,7 @@ public class EffectTests : GameTest
 		Assert.Empty(Host.CallsTo("PhotonNetwork.Instantiate"));
 		Host.Advance(1f);
 		Assert.True(rag == null);
-		var made = Host.CallsTo("PhotonNetwork.Instantiate").Single().Args;
-		Assert.True((string)made[0] == "Players/X" && (Vector3)made[1] == new Vector3(10, 0, 0));
+		Assert.Equal(new[] { ("Players/X", new Vector3(10, 0, 0)) }, NetSpawns);
 		Assert.False(gray.enabled);
 	}
 
@@ -216,7 +214,7 @@ public class EffectTests : GameTest
 		ObscuredPrefs.SetInt("PLAYER_DEATH_POINT_COUNT", 30);
 		ObscuredPrefs.SetInt("PLAYER_USER_KILL", 4);
 		var cam = MainCamera();
-		var master = Make<Rec>("Master_Join");
+		MasterJoin();
 		var rag = PlayerRagdoll();
 		Host.Step();
 		Assert.Equal(0, ObscuredPrefs.GetInt("PLAYER_USER_KILL"));
@@ -224,12 +222,13 @@ public class EffectTests : GameTest
 		Assert.True(rag.audio.isPlaying);
 		Assert.Equal("Player", rag.tag);
 		Host.Advance(8.8f);
-		Assert.False(master.Got("Create_Player"));
+		Assert.Empty(NetSpawns);
 		Host.Advance(0.3f);
 		Assert.Equal("Ragdoll", rag.tag);
 		Assert.Equal((1, 0), (ObscuredPrefs.GetInt("TRICERATOPS_FLAG"), ObscuredPrefs.GetInt("PLAYER_DEATH_POINT_COUNT")));
 		Host.Advance(2);
-		Assert.Equal(1, master.Count("Create_Player"));
+		Assert.Equal(new[] { ("Players/Triceratops_Player_0", new Vector3(10, 0, 0)) }, NetSpawns);
+		Assert.False(cam.GetComponent<GrayscaleEffect>().enabled);
 	}
 
 	[Fact]

@@ -688,19 +688,20 @@ public class MonsterTests : GameTest
 	{
 		Host.EnterRoom("r");
 		var u = Obj("Unicorn");
+		u.transform.position = new Vector3(1, 0, 2);
 		u.AddComponent<UNICORN>();
 		u.AddComponent<RPC_Damage>();
 		u.AddComponent<Rec>();
 		View(u, 5);
 		var me = Obj("Me", "Player");
 		View(me, 1001, PhotonNetwork.player.ID);
-		var mj = Obj("Master_Join").AddComponent<Rec>();
+		MasterJoin();
 		Host.Step();
 		u.SendMessage("Unitcon_Death");
 		Assert.Empty(Rpcs);
 		Host.DeliverRpc(V(u), "Net_Damage", PhotonNetwork.player, PhotonNetwork.player, 1001, 5f);
 		u.SendMessage("Unitcon_Death");
-		Assert.Same(u.transform, mj.Arg("Create_Hellrot"));
+		Assert.Equal(new[] { ("Players/HELLROT", new Vector3(1, 0, 2)) }, NetSpawns);
 		Assert.Same(me, Args("PhotonNetwork.Destroy").Single());
 		Host.Step();
 		Assert.True(me == null);

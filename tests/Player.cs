@@ -269,7 +269,7 @@ public class PlayerTests : GameTest
 	public void P4_Health_takes_hits_regenerates_heals_dies_and_resets_after_a_fall()
 	{
 		var cam = Scene();
-		var mj = Make<Rec>("Master_Join");
+		MasterJoin();
 		var p = Player(c => { c.ragdoll = Host.NewPrefab("Raptor_Ragdoll"); c.transform.position = new Vector3(5, 0, 5); });
 		p.SendMessage("Damage", 20f);
 		Assert.Equal(100f, p.hp);
@@ -285,27 +285,29 @@ public class PlayerTests : GameTest
 		Assert.True(cam.Got("Enabled_Eat"));
 		p.SendMessage("Damage", 500f);
 		Assert.Equal(1f, p.hp);
-		p.SendMessage("Damage", 5f);
-		p.SendMessage("Damage", 5f);
-		Assert.Equal(0f, p.hp);
-		Assert.Equal(1, ObscuredPrefs.GetInt("PLAYER_DEATH"));
-		Assert.Equal("Players/Raptor_Ragdoll", ObscuredPrefs.GetString("RAGDOLL_NAME"));
-		Assert.Same(p.gameObject, mj.Arg("Network_Create_Ragdoll"));
-		Assert.Equal(false, cam.Arg("CharacterHUD_SetOnOff"));
-		Assert.True(p.GetComponent<Rec>().Got("Last_Damage"));
 		p.SendMessage("Set_HP_Full");
 		Assert.Equal(100f, p.hp);
 		p.GetComponent<CharacterController>().enabled = false;
 		p.transform.position = new Vector3(5, -1000, 5);
 		Host.Step();
 		Near(new Vector3(5, 1, 5), p.transform.position);
+		p.SendMessage("Damage", 500f);
+		p.SendMessage("Damage", 5f);
+		Assert.Equal(0f, p.hp);
+		Assert.Equal(1, ObscuredPrefs.GetInt("PLAYER_DEATH"));
+		Assert.Equal(false, cam.Arg("CharacterHUD_SetOnOff"));
+		Assert.True(p.GetComponent<Rec>().Got("Last_Damage"));
+		Assert.Equal(new[] { ("Players/Raptor_Ragdoll", p.transform.position) }, NetSpawns);
+		Assert.True(cam.GetComponent<GrayscaleEffect>().enabled);
+		Host.Step();
+		Assert.True(p == null);
 	}
 
 	[Fact]
 	public void P5_Eating_a_carcass_heals_feeds_it_and_pays_exp()
 	{
 		Scene();
-		var mj = Make<Rec>("Master_Join");
+		MasterJoin();
 		var p = Player();
 		var deer = Carcass("Deer", 1f);
 		Host.Advance(3.1f);
@@ -319,11 +321,12 @@ public class PlayerTests : GameTest
 		Assert.Equal(100f, p.hp);
 		Assert.True(p.GetComponent<Rec>().Got("Eat_Exp_Point"));
 		var kong = Carcass("CONGRESSMAN", 1f, 301);
-		var t = p.transform;
+		p.transform.position = new Vector3(2, 0, 3);
 		p.SendMessage("OnTriggerEnter", Part(kong));
 		Host.Advance(3.5f);
 		Assert.Equal(100f, kong.eat);
-		Assert.Same(t, mj.Arg("Create_Gorilla"));
+		Assert.Equal(new[] { ("Players/Gorilla", new Vector3(2, 0, 3)) }, NetSpawns);
+		Assert.Equal(1, ObscuredPrefs.GetInt("GORILLA_FLAG"));
 		Assert.True(p == null);
 	}
 
@@ -475,7 +478,9 @@ public class PlayerTests : GameTest
 		PlayerPrefs.SetInt("MISSION", 24);
 		PlayerPrefs.SetInt("ANIMAL_STATUS_LEVEL 212", 5);
 		var button = Obj("Button Attack");
-		var w = Wolf();
+		var tex = new Texture2D(4, 4);
+		Host.RegisterResource("Tex/Wolf", tex);
+		var w = Wolf(c => { c.wolf_Texture = "Tex/Wolf"; var skin = Host.NewPrefab("Skin"); skin.AddComponent<MeshRenderer>(); skin.AddComponent<LoadResources>(); skin.transform.parent = c.ragdoll.transform; });
 		Host.Step();
 		Assert.True(button == null);
 		Assert.Equal(6.5f, w.runSpeed, 4);
@@ -484,15 +489,17 @@ public class PlayerTests : GameTest
 		w.SendMessage("Damage", 1000f);
 		Host.Step();
 		Assert.Equal(true, cam.Arg("Set_GameOver"));
-		Assert.Equal("Player", GameObject.Find("Wolf_Ragdoll(Clone)").tag);
+		var rag = GameObject.Find("Wolf_Ragdoll(Clone)");
+		Assert.Equal("Player", rag.tag);
+		Assert.Same(tex, rag.GetComponentInChildren<Renderer>().material.mainTexture);
 		Assert.True(w == null);
 		PlayerPrefs.SetInt("NETWORK", 1);
-		var mj = Make<Rec>("Master_Join");
-		var online = Wolf();
+		MasterJoin();
+		var online = Wolf(c => c.transform.position = new Vector3(4, 0, 4));
 		online.SendMessage("Damage", 1000f);
 		Assert.Equal(1, ObscuredPrefs.GetInt("DEATH_COUNT"));
-		Assert.Equal("Players/Wolf_Ragdoll", ObscuredPrefs.GetString("RAGDOLL_NAME"));
-		Assert.Same(online.gameObject, mj.Arg("Network_Create_Ragdoll"));
+		Assert.Equal(new[] { ("Players/Wolf_Ragdoll", new Vector3(4, 0, 4)) }, NetSpawns);
+		Assert.Same(online.gameObject, Args("PhotonNetwork.Destroy").Single());
 	}
 
 	[Fact]
@@ -515,12 +522,14 @@ public class PlayerTests : GameTest
 		var cam = Scene();
 		var panel = Obj("Panel_Progress");
 		var button = Make<Player_AttacOnOff>("Button Attack");
-		var admob = Make<Rec>("Admob");
+		Make<Admob>("Admob");
+		Host.Step();
 		var p = Player(net: true);
 		Assert.True(p.isControllable);
 		Assert.False(panel.activeSelf);
 		Assert.Same(p.gameObject, button.target);
-		Assert.True(admob.Got("DestroyBannerView"));
+		Assert.Single(Host.CallsTo("BannerView.Destroy"));
+		Assert.Null(Admob.bannerView);
 		Assert.Equal(true, cam.Arg("CharacterHUD_SetOnOff"));
 		Assert.Equal("Player", ObscuredPrefs.GetString("USER_WOLF_LAYER"));
 		Assert.Equal(AnimationCullingType.AlwaysAnimate, p._animation.cullingType);

@@ -51,6 +51,25 @@ public abstract class GameTest
 		return g.AddComponent<Rec>();
 	}
 
+	// Master_Join on "Master_Join", disabled before its Start so that it does not connect, with one
+	// spawn point at (10,0,0) per camp; the main camera, if any, gets the GrayscaleEffect it switches.
+	protected static Master_Join MasterJoin()
+	{
+		Camera.main?.gameObject.AddComponent<GrayscaleEffect>();
+		var spawns = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			spawns[i] = Obj("Spawns" + i);
+			var p = Obj("P" + i);
+			p.transform.parent = spawns[i].transform;
+			p.transform.position = new Vector3(10, 0, 0);
+		}
+		return Make<Master_Join>("Master_Join", m => { m.enabled = false; m.respawn_positions = spawns; });
+	}
+
+	// Path and position of each PhotonNetwork.Instantiate, in order.
+	protected static List<(string, Vector3)> NetSpawns { get { return Host.CallsTo("PhotonNetwork.Instantiate").Select(c => ((string)c.Args[0], (Vector3)c.Args[1])).ToList(); } }
+
 	// A prefab carrying T, registered as a Resources asset at path.
 	protected static T Prefab<T>(string path, Action<T> setup = null) where T : Component
 	{

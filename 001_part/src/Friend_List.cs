@@ -301,7 +301,8 @@ public class Friend_List : MonoBehaviour {
 
 	/// <summary>
 	/// Returns false only on a boss map whose required level is above the current character's
-	/// grade. Entries 0–11 and a finished search always return true.
+	/// grade. Maps 0–11 always return true; every boss map, the last one included, is checked
+	/// against its own entry in the level table.
 	/// </summary>
 	bool Check_Boss_Level()
 	{
@@ -433,7 +434,26 @@ public class Friend_List : MonoBehaviour {
 	public void Delete_Friend(IReuseCellData CellData)
 	{
 		grid.RemoveItem(CellData, true);
-		ObscuredPrefs.SetString ("FRIEND_LIST", string.Join ("/", System.Array.FindAll (ObscuredPrefs.GetString ("FRIEND_LIST").Split ('/'), id => id != ((ItemCellData)CellData).player_id)));
+
+		// The ID leaves the saved list too, so a later refresh does not bring it back.
+		string findData = string.Empty;
+		foreach(string s in ObscuredPrefs.GetString ("FRIEND_LIST").Split('/'))
+		{
+			if(s == ((ItemCellData)CellData).player_id)
+			{
+				continue;
+			}
+
+			if (findData == string.Empty) {
+				findData = s;
+			}
+			else
+			{
+				findData = findData + "/" + s;
+			}
+		}
+
+		ObscuredPrefs.SetString ("FRIEND_LIST", findData);
 		Create_FriendInfo (false);
 	}
 

@@ -22,7 +22,10 @@ public class Network_Rigidbody_Remote : MonoBehaviour
   
 	void Update () 
 	{
-		if (!_PhotonView.isMine && syncDelay > 0f) SyncedMovement();
+		if (!_PhotonView.isMine)
+		{
+			SyncedMovement();
+		}
 	}
     
 	void SyncedMovement()
