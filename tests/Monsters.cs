@@ -574,7 +574,7 @@ public class MonsterTests : GameTest
 	static GameObject Raid(string hunterLayer, int hunterOwner)
 	{
 		ObscuredPrefs.SetInt("START_CHARACTER", 1);
-		Prefab<Popup_Raid_Result>("Notice/Popup_Raid");
+		Prefab<Popup_Raid_Result>("Notice/Popup_Raid", r => { r.label_title = r.gameObject.AddComponent<UILabel>(); r.label_message = r.gameObject.AddComponent<UILabel>(); });
 		View(Make<Raid_manager>("Raid", r => { r.state = 1; r.boss_clear_count = 1; }).gameObject, 900);
 		View(Obj("Hunter", null, hunterLayer), 1001, hunterOwner);
 		var boss = Obj("Boss");
@@ -585,6 +585,8 @@ public class MonsterTests : GameTest
 		Host.Step();
 		return boss;
 	}
+
+	static Popup_Raid_Result RaidResult() { return GameObject.Find("Popup_Raid(Clone)").GetComponent<Popup_Raid_Result>(); }
 
 	[Fact]
 	public void B15_Raid_boss_kill_rewards_records_the_clear_and_closes_the_room()
@@ -599,7 +601,7 @@ public class MonsterTests : GameTest
 		boss.SendMessage("Death_Boss");
 		Assert.Equal(50f, ObscuredPrefs.GetFloat("PLAYER_POINT_0"));
 		Assert.Equal(100f, ObscuredPrefs.GetFloat("PLAYER_EX_0"));
-		Assert.True(Logged("Popup_Raid_Result: True"));
+		Assert.Equal("VICTORY", RaidResult().label_title.text);
 		Assert.Equal(1, ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_1_2"));
 		Assert.False(PhotonNetwork.room.open);
 		Assert.False(PhotonNetwork.room.visible);
@@ -616,7 +618,7 @@ public class MonsterTests : GameTest
 		pet.SetActive(false);
 		Host.DeliverRpc(V(boss), "Net_Damage", q, q, 1001, 5f);
 		boss.SendMessage("Death_Kingkong");
-		Assert.True(Logged("Popup_Raid_Result: False Victory Camp is VELOCIRAPTOR"));
+		Assert.Equal(new[] { "DEFEAT", "Victory Camp is VELOCIRAPTOR" }, new[] { RaidResult().label_title.text, RaidResult().label_message.text });
 		Assert.Equal(0f, ObscuredPrefs.GetFloat("PLAYER_POINT_0"));
 		Assert.Equal(new object[] { 900, "Net_Set_Pet", q, 1 }, Rpcs.Last());
 		Assert.False(PhotonNetwork.room.open);

@@ -416,7 +416,7 @@ public class PlayerTests : GameTest
 		var points = Make<UILabel>("Points", tag: "Label_Point");
 		Prefab<Popup_Label_Point>("Popup_Label_Point", l => { l.label = l.gameObject.AddComponent<UILabel>(); l._TweenTransform = l.gameObject.AddComponent<TweenTransform>(); });
 		var me = View("Me", "Player", 1001);
-		var badge = Obj("Badge"); var grade = badge.AddComponent<UILabel>(); badge.AddComponent<ChatParticipant>();
+		var badge = Obj("Badge"); var grade = badge.AddComponent<UILabel>(); badge.AddComponent<ChatParticipant>().label_grade = grade;
 		badge.transform.parent = me.transform;
 		View("Mate", "OurWolf", 7, p2).transform.position = new Vector3(10, 0, 0);
 		Host.Step();

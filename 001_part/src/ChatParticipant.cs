@@ -9,14 +9,6 @@ public class ChatParticipant : MonoBehaviour {
 
 	public void Set_hudText_Grade(string grade)
 	{
-		if(label_grade == null)
-		{
-			label_grade = GetComponentInChildren<UILabel>();
-		}
-
-		if(label_grade != null)
-		{
-			label_grade.text = grade;
-		}
+		label_grade.text = grade;
 	}
 }

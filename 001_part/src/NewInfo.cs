@@ -17,15 +17,6 @@ public class NewInfo : MonoBehaviour {
 
 	public void Hunt(int type)
 	{
-		if(type < 0)
-		{
-			return;
-		}
-
-		if(type >= hunt_count.Length)
-		{
-			System.Array.Resize(ref hunt_count, type + 1);
-		}
 		++hunt_count[type];
 	}
 

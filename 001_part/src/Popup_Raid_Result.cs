@@ -12,12 +12,9 @@ public class Popup_Raid_Result : MonoBehaviour {
 	{
 		Debug.Log("Popup_Raid_Result: " + win + " " + message);
 
-		if(label_title != null)
-		{
-			label_title.text = win ? "VICTORY" : "DEFEAT";
-		}
+		label_title.text = win ? "VICTORY" : "DEFEAT";
 
-		if(label_message != null && message != null)
+		if(message != null)
 		{
 			label_message.text = message;
 		}

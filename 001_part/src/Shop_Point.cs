@@ -19,8 +19,8 @@ public class Shop_Point : MonoBehaviour {
 	{
 		Debug.Log("OnPurchase: " + index + " paid: " + paid);
 
-		// Only a paid pack that exists is credited.
-		if(!paid || points == null || index < 0 || index >= points.Length)
+		// An unpaid pack is not credited.
+		if(!paid)
 		{
 			return;
 		}

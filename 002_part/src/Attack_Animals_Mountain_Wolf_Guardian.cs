@@ -38,14 +38,9 @@ public class Attack_Animals_Mountain_Wolf_Guardian : MonoBehaviour
         gameObject.layer = LayerMask.NameToLayer("Ragdoll_No_Eat");
         gameObject.tag = "Ragdoll";
 
-        Animation _animation = GetComponent<Animation>();
-        if (deathAnimation && _animation)
-        {
-            if (_animation[deathAnimation.name] != null)
-                _animation[deathAnimation.name].wrapMode = WrapMode.Once;
-            _animation.clip = deathAnimation;
-            _animation.CrossFade(deathAnimation.name);
-        }
+        animation[deathAnimation.name].wrapMode = WrapMode.Once;
+        animation.clip = deathAnimation;
+        animation.CrossFade(deathAnimation.name);
         yield break;
     }
 }
