@@ -108,6 +108,23 @@ public class AntiCheatTests : GameTest
 		Assert.True(Logged("_photonPlayer.name: bad"));
 	}
 
+	[Fact]
+	public void C2_HackSearch_ignores_requests_and_orders_from_a_player_who_is_not_master()
+	{
+		var v = AdminRig("bad", out var bad);
+		ObscuredPrefs.SetInt("PASS", 1);
+		Host.DeliverRpc(v, "Net_Rcv_And_Send_Player_Data", bad, bad);
+		Host.DeliverRpc(v, "Net_Player_UnHack", bad);
+		Host.DeliverRpc(v, "Net_Player_Set_Data", bad, 1, 75, 480, 450, 307, 806);
+		Assert.Empty(Rpcs("Net_Rcv_Player_Data"));
+		Assert.Equal(1, ObscuredPrefs.GetInt("PASS"));
+		Assert.Equal(0, ObscuredPrefs.GetInt("PAYMENT_FLAG"));
+		ObscuredPrefs.SetInt("PASS", 0);
+		Host.DeliverRpc(v, "Net_Player_Quit", bad);
+		Assert.Equal(0, ObscuredPrefs.GetInt("PASS"));
+		Assert.Equal(0, Quits);
+	}
+
 	// A fresh spawn of New_Hack_Search with slot-0 grade 10, the four levels and extra prefs; the quits recorded.
 	static int Spawn(int level, Action prefs = null)
 	{
@@ -164,6 +181,22 @@ public class AntiCheatTests : GameTest
 		Relay(v, p);
 		Assert.Equal(1, ObscuredPrefs.GetInt("PASS"));
 		Assert.Equal(1, Quits);
+	}
+
+	[Fact]
+	public void C4_New_Hack_Search_heeds_only_the_master_and_each_player_for_itself()
+	{
+		var v = MasterRig(out var p);
+		var q = Host.AddRemotePlayer("q");
+		Host.DeliverRpc(v, "Net_Rcv_Player_Data", q, p, "x", 0, 80, 0, 0, 0, 0, 0, "dev", 0f);
+		Assert.Empty(Rpcs("Net_Player_Quit"));
+		Host.SetMasterClient(p);
+		Host.DeliverRpc(v, "Net_Rcv_And_Send_Player_Data", q, q);
+		Host.DeliverRpc(v, "Net_Player_Quit", q);
+		Assert.Empty(Rpcs("Net_Rcv_Player_Data"));
+		Assert.Equal(0, Quits);
+		Host.DeliverRpc(v, "Net_Rcv_And_Send_Player_Data", p, p);
+		Assert.Single(Rpcs("Net_Rcv_Player_Data", p));
 	}
 
 	[Fact]

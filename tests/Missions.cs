@@ -31,10 +31,12 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
-	public void M1_Last_mission_unlocks_nothing_and_failure_hides_Next()
+	public void M1_Last_or_replayed_mission_unlocks_nothing_and_failure_hides_Next()
 	{
 		PlayerPrefs.SetInt("MISSION", 38);
 		Assert.Equal("MISSION SUCCESS", Result(1, 38).title.text);
+		Assert.Equal(38, PlayerPrefs.GetInt("MISSION"));
+		Assert.Equal("MISSION SUCCESS", Result(1, 5).title.text);
 		Assert.Equal(38, PlayerPrefs.GetInt("MISSION"));
 		var r = Result(0, 5);
 		Assert.Equal("MISSION FAILED", r.title.text);

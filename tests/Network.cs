@@ -115,6 +115,16 @@ public class NetworkTests : GameTest
 	}
 
 	[Fact]
+	public void N2_Private_raid_in_an_empty_lobby_creates_one_room()
+	{
+		ObscuredPrefs.SetInt("BOSS_SINGLE_FLAG", 1);
+		JoinRig("Raid", m => m.raid_boss = true);
+		Host.Step(4);
+		Assert.Single(Host.CallsTo("PhotonNetwork.CreateRoom"));
+		Assert.NotNull(PhotonNetwork.room);
+	}
+
+	[Fact]
 	public void N2_Following_a_friend_joins_the_saved_room_or_shows_the_error()
 	{
 		ObscuredPrefs.SetInt("SEARHC_FRIEND_MOVE_SCENE", 1);

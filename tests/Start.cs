@@ -89,6 +89,23 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void S3_Server_version_is_read_alike_under_a_comma_decimal_locale()
+	{
+		Host.Platform = RuntimePlatform.Android;
+		var comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		System.Globalization.CultureInfo.CurrentCulture = comma;
+		Prefab<Popup_Server>("Popup_Server");
+		using (Serve("/Dinos_Online/Dinos_Online_ServerInfo.xml", "<ROOT><FORCE_ONLINE><SERVER_VERSION_ANDROID>1.5</SERVER_VERSION_ANDROID></FORCE_ONLINE></ROOT>"))
+		{
+			var info = Make<Load_Server_Info>("Info", i => i.SERVER_VERSION_ANDROID = 2);
+			Assert.True(Host.RunUntil(() => info.end_flag, 2000));
+			Assert.False(info.Popup_Server_flag);
+		}
+	}
+
+	[Fact]
 	public void S3_Desktop_build_quits_without_download()
 	{
 		var info = Make<Load_Server_Info>("Info");

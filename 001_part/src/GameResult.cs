@@ -33,7 +33,7 @@ public class GameResult : MonoBehaviour {
 		Debug.Log ("PLAY_MISSION: " + mission);
 		
 		// A result above zero counts as success. Progress unlocks only below mission 38, which
-		// makes 38 the last one.
+		// makes 38 the last one, and a replayed earlier mission never moves it back.
 		if (mission_result > 0) 
 		{
 			title.text = "MISSION SUCCESS";
@@ -42,7 +42,7 @@ public class GameResult : MonoBehaviour {
 
 			if(game_type == 0)
 			{
-				if(mission < 38)
+				if(mission < 38 && mission >= PlayerPrefs.GetInt ("MISSION"))
 				{
 					PlayerPrefs.SetInt ("MISSION", mission+1);
 				}

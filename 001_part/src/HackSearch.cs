@@ -81,8 +81,10 @@ public class HackSearch : MonoBehaviour
     }
 
     [PunRPC]
-    void Net_Rcv_And_Send_Player_Data(PhotonPlayer player)
+    void Net_Rcv_And_Send_Player_Data(PhotonPlayer player, PhotonMessageInfo info)
     {
+        // Only the master client may ask for a player's data or give the orders below.
+        if (info.sender != PhotonNetwork.masterClient) return;
         Debug.Log("Net_Rcv_And_Send_Player_Data: " + player);
         int PAYMENT_FLAG = ObscuredPrefs.GetInt("PAYMENT_FLAG");
         int START_CHARACTER = ObscuredPrefs.GetInt("START_CHARACTER") - 1;
@@ -148,22 +150,25 @@ public class HackSearch : MonoBehaviour
     }
 
     [PunRPC]
-    void Net_Player_Quit()
+    void Net_Player_Quit(PhotonMessageInfo info)
     {
+        if (info.sender != PhotonNetwork.masterClient) return;
         ObscuredPrefs.SetInt("PASS", 1);
         Application.Quit();
     }
 
     [PunRPC]
-    void Net_Player_UnHack()
+    void Net_Player_UnHack(PhotonMessageInfo info)
     {
+        if (info.sender != PhotonNetwork.masterClient) return;
         ObscuredPrefs.SetInt("PASS", 0);
     }
 
     [PunRPC]
     void Net_Player_Set_Data(int _EFFECT_WOLF_FIRE, int _PLAYER_GRADE, int level_attack, int level_defence,
-                int level_move, int level_strength)
+                int level_move, int level_strength, PhotonMessageInfo info)
     {
+        if (info.sender != PhotonNetwork.masterClient) return;
         Debug.Log("Net_Player_Set_Data===========================================");
         ObscuredPrefs.SetInt("PAYMENT_FLAG", _EFFECT_WOLF_FIRE);
         int START_CHARACTER = ObscuredPrefs.GetInt("START_CHARACTER") - 1;

@@ -26,7 +26,7 @@ public class Input_ID : MonoBehaviour
 		int i = ObscuredPrefs.GetInt("CREATE_PLAYER_SAVE_POSITION");
 		
 		ObscuredPrefs.SetString("USER_ID_" + i, "");
-		ObscuredPrefs.SetString("USER_ID_" + i, "");
+		ObscuredPrefs.SetString("_USER_ID_" + i, "");
 		
 		_String_Replace = GetComponent<String_Replace>();
 	}

@@ -68,7 +68,7 @@ public class Load_Server_Info : MonoBehaviour
                 {
                     if (levelsItens.Name == "SERVER_VERSION_ANDROID")
                     {
-                        float server_version_android = System.Convert.ToSingle(levelsItens.InnerText);
+                        float server_version_android = System.Convert.ToSingle(levelsItens.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         Debug.Log("SERVER_VERSION_ANDROID: " + server_version_android);
                         if (Application.platform == RuntimePlatform.Android && server_version_android > SERVER_VERSION_ANDROID)
                         {
@@ -78,7 +78,7 @@ public class Load_Server_Info : MonoBehaviour
                     }
                     else if (levelsItens.Name == "SERVER_VERSION_IOS")
                     {
-                        float server_version_ios = System.Convert.ToSingle(levelsItens.InnerText);
+                        float server_version_ios = System.Convert.ToSingle(levelsItens.InnerText, System.Globalization.CultureInfo.InvariantCulture);
                         Debug.Log("SERVER_VERSION_IOS: " + server_version_ios);
                         if (Application.platform == RuntimePlatform.IPhonePlayer && server_version_ios > SERVER_VERSION_IOS)
                         {

@@ -27,6 +27,9 @@ public class Master_Join : MonoBehaviour
 
 	private bool receivedRoomList;
 
+	// Set once a CreateRoom is under way, so the second caller of JoinOrCreateRoom does not create again.
+	private bool createRoom;
+
 	private bool set_terrain_flag;
 	void Start()
 	{
@@ -225,7 +228,7 @@ public class Master_Join : MonoBehaviour
 
 		
 		// An empty room list takes the same path as a failed random join, so JoinOrCreateRoom can
-		// start from either callback.
+		// start from either callback; only the first of them creates the room.
 		if (roomInfo.Length == 0)
 		{
 			OnPhotonRandomJoinFailed();
@@ -258,7 +261,7 @@ public class Master_Join : MonoBehaviour
 		// The name combines scene, room count and local date-time text, e.g. "TestRoom" + scene +
 		// "3" + time.
 		string roomName = "TestRoom" + Application.loadedLevelName + roomCount + System.DateTime.Now;
-        PhotonNetwork.CreateRoom(roomName, new RoomOptions() {maxPlayers = (byte) room_count}, null);
+        if (!createRoom) createRoom = PhotonNetwork.CreateRoom(roomName, new RoomOptions() {maxPlayers = (byte) room_count}, null);
 	}
 
 	void OnJoinedRoom()

@@ -12,6 +12,8 @@ public class Network_Rigidbody_Remote : MonoBehaviour
     void Start()
 	{
 		_PhotonView = GetComponent<PhotonView>();
+		// The first update's gap is counted from here, not from the start of the game.
+		lastSynchronizationTime = Time.time;
 
 		if (!_PhotonView.isMine)
 		{

@@ -195,8 +195,10 @@ public class New_Hack_Search : MonoBehaviour {
 
 	//=============================================
 	[PunRPC]
-	void Net_Rcv_And_Send_Player_Data(PhotonPlayer player)
+	void Net_Rcv_And_Send_Player_Data(PhotonPlayer player, PhotonMessageInfo info)
 	{
+		// Only the master client audits, so only its request is answered and only its kick obeyed.
+		if(info.sender != PhotonNetwork.masterClient) return;
 
 		int FileIndex = ObscuredPrefs.GetInt("START_CHARACTER") - 1;
 		
@@ -227,8 +229,10 @@ public class New_Hack_Search : MonoBehaviour {
 	[PunRPC]
 	void Net_Rcv_Player_Data(PhotonPlayer player, string _USER_ID, int _EFFECT_WOLF_FIRE, int _PLAYER_GRADE, 
 	                         int level_attack, int level_defence, int level_move, int level_strength, int honor,
-	                         string deviceUniqueIdentifier, float REPORT_HACK)
+	                         string deviceUniqueIdentifier, float REPORT_HACK, PhotonMessageInfo info)
 	{
+		// A reply speaks only for its sender, so no peer can get another player kicked.
+		if(info.sender != player) return;
 		float _TOTAL_LEVEL = level_attack + level_defence + level_move + level_strength;
 		
 		Debug.Log("_USER_ID: " + _USER_ID +
@@ -325,8 +329,9 @@ public class New_Hack_Search : MonoBehaviour {
 
 
 	[PunRPC]
-	void Net_Player_Quit()
+	void Net_Player_Quit(PhotonMessageInfo info)
 	{
+		if(info.sender != PhotonNetwork.masterClient) return;
 		ObscuredPrefs.SetInt("PASS", 1);
 		Application.Quit();
 	}

@@ -21,6 +21,7 @@ public class Ragdoll_Animal : MonoBehaviour {
 		// The player's own ragdoll does not use this component.
 		if(tag == "Player"){
 			Destroy(this);
+			return;
 		}
 
 		time_destroy_start = Time.time;

@@ -146,13 +146,13 @@ public class Scene_Select_Boss : MonoBehaviour {
 			label_camp.text = "MUMMY";
 			label_content_camp.text = "A Mummy is a deceased animal or human whose skin and organs have been preserved by either intentional or accidental exposure to chemicals, extreme cold, very low humidity, or lack of air. Mummies of humans and other animals have been found on every continent, both as a result of natural preservation through unusual condition, and as cultural artifacts. Mummies have many powers provided to them by their cursed nature which only grow stronger as they consume the living";		
 		} else if (create_boss_name == "ogre") {
-			label_camp.text = "ORGE";
+			label_camp.text = "OGRE";
 			label_content_camp.text = "Ogres are creatures that patrol woodlands in search of humans to eat. They are very dangerous and, if sighted, one should flee before it sees its new prey. Ogres sometimes kill for enjoyment. Ogres tend to be stupid, lazy and vain. In some physical descriptions they have horns and fangs. In European mythology, the term Ogre is often interchangeable with Troll and Giant, and this has led to relations between these creatures in popular fantasy and role-playing games.";
 		} else if (create_boss_name == "TROLL") {
 			label_camp.text = "TROLL";
 			label_content_camp.text = "A troll is a supernatural being in Norse mythology and Scandinavian folklore. In origin, troll may have been a negative synonym for a jötunn (plural jötnar). In Old Norse sources, beings described as trolls dwell in isolated rocks, mountains, or caves, live together in small family units, and are rarely helpful to human beings.Later, in Scandinavian folklore, trolls became beings in their own right, where they live far from human habitation, are not Christianized, and are considered dangerous to human beings. Depending on the region from which accounts of trolls stem, their appearance varies greatly; trolls may be ugly and slow-witted, or look and behave exactly like human beings, with no particularly grotesque characteristic about them.";
 		} else if (create_boss_name == "skeleton") {
-			label_camp.text = "SELETON";
+			label_camp.text = "SKELETON";
 			label_content_camp.text = "A Skeleton is the internal framework of most vertebrates. However, after the flesh of a dead individual has decayed away, necromancy can be employed to raise it in a similar fashion to other mindless undead, such as zombies. In fact, if the necromantic spell employed to raise a zombie does not prevent decay, a zombie will eventually become a skeleton.";
 		} else if (create_boss_name == "CYCLOP") {	
 			label_camp.text = "CYCLOP";
@@ -379,6 +379,9 @@ public class Scene_Select_Boss : MonoBehaviour {
 	/// but still sets hunting_flag below.
 	/// </summary>
 	public void Button_Hunting () {
+		if (hunting_flag) {
+			return;
+		}
 		if (create_boss_name == "MUMMY" || create_boss_name == "ogre" || create_boss_name == "TROLL" || 
 			create_boss_name == "skeleton" || create_boss_name == "CYCLOP" || create_boss_name == "GOLEM" || 
 			create_boss_name == "CHIMERA") {

@@ -15,7 +15,7 @@ public class PunRPC : Attribute { }
 
 public class PhotonMessageInfo
 {
-	internal PhotonPlayer sender;
+	public PhotonPlayer sender;
 	internal PhotonView photonView;
 	internal double timestamp;
 
