@@ -166,6 +166,18 @@ public class EffectTests : GameTest
 	}
 
 	[Fact]
+	public void E2_Human_corpse_002_goes_after_30_s_when_no_player_controller_holds_it()
+	{
+		var alone = Human(Humans002, Vector3.zero, 0);
+		Host.Step();
+		Obj("Own ragdoll", "Player");
+		var body = Human(Humans002, Vector3.zero, 0);
+		Host.Advance(31);
+		Assert.True(alone == null && body == null);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void E3_Own_death_ragdoll_counts_down_dissolves_and_respawns()
 	{
 		Host.EnterRoom("r");
@@ -323,6 +335,13 @@ public class EffectTests : GameTest
 		Host.DeliverRpc(view, "Net_Set_Hunter", bob, -1);
 		Assert.Null(jaw.connectedBody);
 		Assert.Equal(LayerMask.NameToLayer("Ragdoll"), neck.gameObject.layer);
+		// Grabbed here, it hangs on the joint once the owner's stream names the hunter, and drops when it names none.
+		c.SendMessage("Set_Hunter", wolf);
+		Host.FeedStream(view, Vector3.zero, Quaternion.identity, Vector3.zero, 0f, 100f, 1001, false, false, 8f);
+		Assert.Same(neck.GetComponent<Rigidbody>(), jaw.connectedBody);
+		c.SendMessage("Reset_Hunter");
+		Host.FeedStream(view, Vector3.zero, Quaternion.identity, Vector3.zero, 0f, 100f, -1, false, false, 8f);
+		Assert.Null(jaw.connectedBody);
 	}
 
 	[Fact]

@@ -75,6 +75,15 @@ public class MonsterTests : GameTest
 
 	static Vector3 Ahead(Component c, float d) { return c.transform.position + c.transform.TransformDirection(Vector3.forward) * d; }
 
+	static Vector3 Left(Component c, float d) { return c.transform.position - c.transform.TransformDirection(Vector3.right) * d; }
+
+	// The signed yaw from c's facing to g, in degrees.
+	static float Bearing(Component c, GameObject g)
+	{
+		var l = c.transform.InverseTransformPoint(g.transform.position);
+		return Mathf.Atan2(l.x, l.z) * Mathf.Rad2Deg;
+	}
+
 	static GameObject Player(Vector3 at, string name = "P")
 	{
 		var p = Obj(name, "Player", "Player");
@@ -155,6 +164,21 @@ public class MonsterTests : GameTest
 		Until(() => Host.CallsTo("Rigidbody.AddRelativeForce").Any());
 		Assert.Equal(new object[] { d.gameObject, new Vector3(0, 0, 800) }, Host.CallsTo("Rigidbody.AddRelativeForce").Single().Args);
 		Assert.Equal("s4", Sound(d));
+		Until(() => d.monster_States == Monster_States_Demon.Jump_Attack_End);
+		Until(() => d.monster_States == Monster_States_Demon.Chasing);
+		Host.Step();
+		Assert.NotEqual(Monster_States_Demon.Idle, d.monster_States);
+	}
+
+	[Fact]
+	public void B2_Demon_turns_to_a_target_that_steps_to_its_left_as_it_strikes()
+	{
+		var d = Rig<Attack_Animals_Demon>(a => a.monster_States = Monster_States_Demon.Walking);
+		var p = Player(Ahead(d, 0.5f));
+		Until(() => d.monster_States == Monster_States_Demon.Attack);
+		p.transform.position = Left(d, 0.5f);
+		Host.Advance(0.6f);
+		Assert.Same(p, R(d).Arg("Send_Damage"));
 	}
 
 	[Fact]
@@ -268,6 +292,27 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
+	public void B5_Gorilla_and_KingKong_turn_to_a_target_on_their_left()
+	{
+		foreach (var kong in new[] { false, true })
+		{
+			Host.Reset();
+			Action<dynamic> hit = a => a.attackAnimation = new[] { Clip("hit", 2f) };
+			MonoBehaviour m = kong ? Rig<Attack_Animals_Gorilla_KingKong>(a => hit(a)) : Rig<Attack_Animals_Gorilla>(a => hit(a));
+			var p = Player(new Vector3(0, 0, 5));
+			Host.Step();
+			m.SendMessage("Set_Idle");
+			Until(() => (G)F(m, "monster_States") == G.Chasing);
+			p.transform.position = Left(m, 0.5f);
+			Until(() => (G)F(m, "monster_States") == G.Attack);
+			Assert.InRange(Bearing(m, p), -1f, 1f);
+			p.transform.position = Left(m, 0.5f);
+			Host.Advance(1.1f);
+			Assert.Same(p, R(m).Arg("Send_Damage"));
+		}
+	}
+
+	[Fact]
 	public void B6_Gorilla_and_KingKong_drag_and_eat_a_dead_player()
 	{
 		foreach (var kong in new[] { false, true })
@@ -358,6 +403,19 @@ public class MonsterTests : GameTest
 	}
 
 	[Fact]
+	public void B8_Wyvern_turns_to_a_target_on_its_left()
+	{
+		Host.FrameTime = 0.1f;
+		var w = Rig<Attack_Animals_Wyvern>(a => a.monster_States = Monster_States_Wyvern.Walking);
+		var p = Player(new Vector3(-0.5f, 0, 0));
+		Until(() => w.monster_States == Monster_States_Wyvern.Attack);
+		Assert.InRange(Bearing(w, p), -1f, 1f);
+		p.transform.position = Left(w, 0.5f);
+		Host.Advance(0.6f);
+		Assert.Same(p, R(w).Arg("Send_Damage"));
+	}
+
+	[Fact]
 	public void B9_Wyvern_takes_off_after_30_hits_fires_a_barrage_and_dies()
 	{
 		Host.FrameTime = 0.1f;
@@ -382,6 +440,13 @@ public class MonsterTests : GameTest
 		var shots = Spawned("AirProjectile(Clone)");
 		Assert.InRange(shots.Count, 10, 19);
 		Assert.All(shots, s => Assert.Equal(p.transform.position + new Vector3(0, 1.5f, 0), s.Arg("Set_Target")));
+		Host.Step();
+		Assert.Equal(Monster_States_Wyvern.Flying_Target, w.monster_States);
+		Until(() => w.monster_States == Monster_States_Wyvern.Legs_to_Landing);
+		Assert.True(Vector3.Distance(w.transform.position, w.fly_target) <= 1);
+		Host.Advance(0.5f);
+		Assert.Equal(Monster_States_Wyvern.Legs_to_Landing, w.monster_States);
+		Assert.False(w.rigidbody.useGravity);
 		Until(() => w.rigidbody.useGravity);
 		for (int i = 0; i < 3; i++) w.SendMessage("Damage", 100f);
 		Assert.True(R(w).Got("Death_Boss"));

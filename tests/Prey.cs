@@ -45,7 +45,9 @@ public class PreyTests : GameTest
 		Assert.Equal(CharacterState.Walking, w._characterState);
 		Assert.False(rb.isKinematic);
 		Assert.Equal("walk", w.animation.clip.name);
-		Host.Advance(5f);
+		Host.Advance(2f);
+		Assert.InRange(w.GetSpeed(), 1.99f, 2.5f);
+		Host.Advance(3f);
 		Assert.Equal(CharacterState.Idle, w._characterState);
 		Assert.True(w.transform.position != Vector3.zero);
 		var wolf = Obj("Wolf", "Player");

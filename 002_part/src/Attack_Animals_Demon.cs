@@ -410,7 +410,7 @@ public class Attack_Animals_Demon : MonoBehaviour
 
                 effect_Sound.Effect_Sound_Play(attack_type + 2, false);
 
-                float newAngle = Mathf.Abs(RotateTowardsPosition(target.position, 360));
+                float newAngle = Angle();
                 _transform.Rotate(0f, newAngle, 0f);
             }
             else
@@ -652,14 +652,14 @@ public class Attack_Animals_Demon : MonoBehaviour
     }
 
     /// <summary>
-    /// Every state change through here clears the target and all per-attack flags, so the next
-    /// state must pick a new target.
+    /// Every state change through here clears all per-attack flags, and the target too, so the
+    /// next state must pick a new one; only Chasing keeps pursuing the current target.
     /// </summary>
     public virtual void Attack_End(Monster_States_Demon _status)
     {
         this.monster_States = _status;
         check_time = 0;
-        target = null;
+        if (_status != Monster_States_Demon.Chasing) target = null;
         attack_flag = false;
         attack_type = 0;
         attack_Check_flag = false;

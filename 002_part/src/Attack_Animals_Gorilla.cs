@@ -331,7 +331,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 			Set_Animation(attackAnimation[attack_type], 1f);
 			attack_flag = true;
 			effect_Sound.Effect_Sound_Play(5, false);
-			float num = Mathf.Abs(RotateTowardsPosition(target.position, 360f));
+			float num = Angle();
 			_transform.Rotate(0f, num, 0f);
 		}
 		else if (!animation.IsPlaying(attackAnimation[attack_type].name))
@@ -420,7 +420,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 		{
 			monster_States = Monster_States_Gorilla.Attack;
 			check_time = 0f;
-			_transform.Rotate(0f, num, 0f);
+			_transform.Rotate(0f, Angle(), 0f);
 			attack_type = 0;
 		}
 	}

@@ -392,7 +392,7 @@ public class Attack_Animals_Gorilla_KingKong : MonoBehaviour
 			
 			float rotate_angle =0.0f;
 			
-			rotate_angle = Mathf.Abs( RotateTowardsPosition(target.position , 360) );
+			rotate_angle = Angle();
 			_transform.Rotate(0, rotate_angle, 0);
 			
 			
@@ -549,7 +549,7 @@ public class Attack_Animals_Gorilla_KingKong : MonoBehaviour
 			
 			check_time = 0;
 			
-			_transform.Rotate(0, rotate_angle, 0);
+			_transform.Rotate(0, Angle(), 0);
 			
 			attack_type =  0;
 		}

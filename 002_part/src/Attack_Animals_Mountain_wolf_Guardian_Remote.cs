@@ -17,6 +17,9 @@ public class Attack_Animals_Mountain_Wolf_Guardian_Remote : MonoBehaviour {
     {
         _PhotonView = GetComponent<PhotonView>();
         attack_Animals = GetComponent<Attack_Animals_Mountain_Wolf_Guardian>();
+        // Until the first packet, a remote copy eases toward where it was spawned.
+        correctPlayerPos = transform.position;
+        correctPlayerRot = transform.rotation;
 
         if (_PhotonView.isMine) {
             isMaster = true;

@@ -20,6 +20,9 @@ public class Attack_Animals_Remote : MonoBehaviour {
             _animation = GetComponent<Animation>();
         _PhotonView = GetComponent<PhotonView>();
         attack_Animals = GetComponent<Attack_Animals >();
+        // Until the first packet, a client copy eases toward where it was spawned.
+        correctPlayerPos = transform.position;
+        correctPlayerRot = transform.rotation;
 
         if(PhotonNetwork.isMasterClient)
         {

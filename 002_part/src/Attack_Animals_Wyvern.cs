@@ -155,6 +155,7 @@ public class Attack_Animals_Wyvern : MonoBehaviour {
 				if(air_ball_count >= air_ball_count_max){
 				air_ball_count = 0;
 					monster_States = Monster_States_Wyvern.Flying_Target;
+					check_time = 0;
 					monster_States_next = Monster_States_Wyvern.Legs_to_Landing;
 					// The landing flight heads to the last aim point. If no player was found, that
 					// point is Vector3.zero, and Flying_Target then picks a "Player" tagged object
@@ -177,9 +178,8 @@ public class Attack_Animals_Wyvern : MonoBehaviour {
 	public void Fire_Air_Ball(Vector3 target){
         	if(target == Vector3.zero)return;
 
-        	// The wyvern turns toward the target, then rotates further by the absolute value of
-        	// the angle.
-        	float _rota_value = Mathf.Abs( RotateTowardsPosition( target, 360 ) );
+        	// The wyvern turns to face the target: a turn speed of 0 only measures the signed angle.
+        	float _rota_value = RotateTowardsPosition( target, 0 );
         	_transform.Rotate(0, _rota_value, 0);
         	
 		GameObject _air_ball = PhotonNetwork.Instantiate("Particles/AirProjectile", air_ball_transform.position , Quaternion.identity ,0) as GameObject;
@@ -207,7 +207,7 @@ public class Attack_Animals_Wyvern : MonoBehaviour {
 			Attack_End( Monster_States_Wyvern.Idle );//공격종료		
 		}else if( !attack_flag ){
 			Set_Animation( attackAnimation[attack_type], 1 ); // 공격시 애니메이션 재생
-			float _rota_value = Mathf.Abs( RotateTowardsPosition( target.position, 360 ) );
+			float _rota_value = Angle();
 			_transform.Rotate(0, _rota_value, 0);
 			attack_flag = true;
 			// The sound is picked by attack_type. Types 1 and 2 use sound 3, types 0 and 3 use
@@ -329,12 +329,12 @@ public class Attack_Animals_Wyvern : MonoBehaviour {
 
 		
 		Vector3 target_Balance = _transform.position - fly_target;
-		// The flight ends within 1 unit of the goal, or once check_time reaches 30. Only
-		// Start_Legs_to_Air resets check_time, so a flight that follows Flying_Attack may hit the
-		// 30-second limit early.
+		// The flight ends within 1 unit of the goal, or once check_time reaches 30. Each flight
+		// and the state after it count check_time from their own start.
 		if(target_Balance.magnitude <= 1 || check_time >= 30){
 		Debug.Log("Flying_Target =====================");
 		monster_States = monster_States_next;
+		check_time = 0;
 		}
 	}//void Flying_Target()
 	
@@ -362,7 +362,7 @@ public class Attack_Animals_Wyvern : MonoBehaviour {
 	  		if( attack_Distance >= _Balance.magnitude ){//가까이 가면 공격
       			monster_States = Monster_States_Wyvern.Attack;
       			check_time = 0;
-      			 _transform.Rotate(0, _rota_value_abs*1, 0);
+      			 _transform.Rotate(0, Angle(), 0);
 			attack_type = Random.Range( 0, attackAnimation.Length );
 			}
 		}

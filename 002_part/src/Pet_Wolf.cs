@@ -182,6 +182,7 @@ public class Pet_Wolf : MonoBehaviour
 				if ( _vector3.magnitude <= player_distance_min/2 )		//플레이어와 가까울때
 				{
 					pet_state = PET_WOLF.Idle;
+					check_time = 0;
 				}
 			}
 			else if ( pet_state == PET_WOLF.Attack || pet_state == PET_WOLF.Attack_Idle )						//타겟유지

@@ -147,19 +147,21 @@ public virtual  void  Set_ExtraShaders_Dissolve ( bool flag  ){
 //////Set Hunter////////////////////////
 public virtual  void  Set_Hunter ( GameObject _hunter  ){
 	// The caller's view ID is taken before the ownership check so every branch sends or keeps the
-	// same ID.
-	hunter_ID=((PhotonView)_hunter.GetComponent(typeof(PhotonView))).viewID;
+	// same ID. Only the owner keeps it at once; elsewhere it arrives with the owner's stream, which
+	// then attaches the joint.
+	int _hunter_ID=((PhotonView)_hunter.GetComponent(typeof(PhotonView))).viewID;
 	
 	if (_PhotonView.isMine){
+		hunter_ID=_hunter_ID;
 		hunter=_hunter;
 		check_time=0;
 	}else if (_PhotonView.isSceneView){
 		// Scene-owned bodies are handled by the master client; others by their owner, which then
 		// applies the change locally.
-		_PhotonView.RPC("Net_Set_Hunter", PhotonTargets.MasterClient, hunter_ID);
+		_PhotonView.RPC("Net_Set_Hunter", PhotonTargets.MasterClient, _hunter_ID);
 	}
 	else {
-		_PhotonView.RPC("Net_Set_Hunter", _PhotonView.owner, hunter_ID);
+		_PhotonView.RPC("Net_Set_Hunter", _PhotonView.owner, _hunter_ID);
 	}
 	
 }
@@ -179,15 +181,15 @@ public virtual  void  Set_Destroy (){
 //////Reset Hunter///////////////////////////////////////////
 public virtual  void  Reset_Hunter (){
 
-	// -1 means no hunter; Set_Hunter() reads it to detach the hinge joint.
-	hunter_ID=-1;
-
+	// -1 means no hunter; Set_Hunter() reads it to detach the hinge joint. As in Set_Hunter, only
+	// the owner keeps it at once.
 	if (_PhotonView.isMine){
+		hunter_ID=-1;
 		hunter=null;
 	}else if (_PhotonView.isSceneView){
-		_PhotonView.RPC("Net_Set_Hunter", PhotonTargets.MasterClient, hunter_ID);
+		_PhotonView.RPC("Net_Set_Hunter", PhotonTargets.MasterClient, -1);
 	}else {
-		_PhotonView.RPC("Net_Set_Hunter", _PhotonView.owner, hunter_ID);
+		_PhotonView.RPC("Net_Set_Hunter", _PhotonView.owner, -1);
 	}
 }
 

@@ -21,9 +21,9 @@ public virtual  void  Start (){
 	
 	time_destroy_start=Time.time;
 	
-	player=((Transform)GameObject.FindWithTag("Player").GetComponent(typeof(Transform)));
+	player=((Transform)GameObject.FindWithTag("Player")?.GetComponent(typeof(Transform)));
 	
-	player_controller=(ThirdPersonController)player.GetComponent(typeof(ThirdPersonController));
+	if (player) player_controller=(ThirdPersonController)player.GetComponent(typeof(ThirdPersonController));
 }
 
 //////Update////////////
@@ -38,10 +38,10 @@ public virtual  void  Update (){
 		if(dontDestroy)return;
 			
 		// A body is not removed while the player is eating or holding it, even after
-		// time_destroy_max.
+		// time_destroy_max. Without a player controller nothing holds it.
 		if (Time.time>=time_destroy_max+time_destroy_start 
-		&& player_controller._characterState != CharacterState.Eating //트랜스폼쓰면 안됨
-		&& player_controller.catch_animal!=gameObject
+		&& (!player_controller || (player_controller._characterState != CharacterState.Eating //트랜스폼쓰면 안됨
+		&& player_controller.catch_animal!=gameObject))
 		){
 			Init_Start_Destroy();
 		}

@@ -225,7 +225,7 @@ public class ThirdPersonController2 : MonoBehaviour
 						moveDirection = Vector3.RotateTowards(moveDirection, targetDirection, rotateSpeed*Time.deltaTime, 0);
 						moveDirection = moveDirection.normalized;
 						
-						_characterState = CharacterState.Idle;
+						if(_characterState!=CharacterState.Eating) _characterState = CharacterState.Idle;
 						
 					}
 					

@@ -281,6 +281,7 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour
 				controllerScript.Blood();
 				
 			}
+			temp_hp=controllerScript.hp;
 			
 			if(position_Reset)
 			{

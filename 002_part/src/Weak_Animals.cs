@@ -232,6 +232,9 @@ public class Weak_Animals : MonoBehaviour
             targetSpeed *= walkSpeed;
         }
 
+        if (_characterState == CharacterState.Walking)
+            targetSpeed *= walkSpeed;
+
         if (_characterState == CharacterState.Running)
             targetSpeed *= runSpeed;
 

@@ -20,6 +20,9 @@ public class Weak_Animals_Remote : MonoBehaviour
     {
         _PhotonView = GetComponent<PhotonView>();
         weak_Animals = GetComponent<Weak_Animals>();
+        // Until the first packet, a client copy eases toward where it was spawned.
+        correctPlayerPos = transform.position;
+        correctPlayerRot = transform.rotation;
         if (PhotonNetwork.isMasterClient)
         {
             Set_Server();
