@@ -362,13 +362,13 @@ public class Friend_List : MonoBehaviour {
 	{
 		PhotonNetwork.Disconnect();
 		
-		string findData = ObscuredPrefs.GetString ("MOVE_SCENE_PREV");
+		string prev_scene = ObscuredPrefs.GetString ("MOVE_SCENE_PREV");
 
-		Debug.Log ("MOVE_SCENE_PREV: " + findData);
+		Debug.Log ("MOVE_SCENE_PREV: " + prev_scene);
 
 		// With no previous scene recorded, the player goes back to the start screen. Otherwise
 		// they return to their camp's town, and a camp outside 0–3 goes nowhere.
-		if(findData == null || findData == string.Empty || findData == "4Force Online Start Game")
+		if(prev_scene == null || prev_scene == string.Empty || prev_scene == "4Force Online Start Game")
 		{
 			Camera.main.SendMessage("Move_Scene", "4Force Online Start Game", SendMessageOptions.DontRequireReceiver);
 		}

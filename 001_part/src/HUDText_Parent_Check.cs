@@ -92,11 +92,11 @@ public class HUDText_Parent_Check : MonoBehaviour {
 	{
 		gameObject.AddComponent<UIFollowTarget> ();
 
-		PhotonView _PhotonView = PhotonView.Find(parent_ID);
+		PhotonView _PhotonView_Parent = PhotonView.Find(parent_ID);
 		
-		if(_PhotonView) 
+		if(_PhotonView_Parent) 
 		{
-			Transform find_child = _PhotonView.gameObject.transform.Find("Pivot");
+			Transform find_child = _PhotonView_Parent.gameObject.transform.Find("Pivot");
 			gameObject.GetComponent<UIFollowTarget>().target = find_child;
 
 			_hudText = GetComponent<HUDText>();

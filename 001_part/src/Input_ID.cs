@@ -23,10 +23,10 @@ public class Input_ID : MonoBehaviour
 
 		// The slot index read here must match the one OnSubmit reads, so both write to the same
 		// USER_ID_ key.
-		int i = ObscuredPrefs.GetInt("CREATE_PLAYER_SAVE_POSITION");
+		int save_position = ObscuredPrefs.GetInt("CREATE_PLAYER_SAVE_POSITION");
 		
-		ObscuredPrefs.SetString("USER_ID_" + i, "");
-		ObscuredPrefs.SetString("_USER_ID_" + i, "");
+		ObscuredPrefs.SetString("USER_ID_" + save_position, "");
+		ObscuredPrefs.SetString("_USER_ID_" + save_position, "");
 		
 		_String_Replace = GetComponent<String_Replace>();
 	}
@@ -54,10 +54,10 @@ public class Input_ID : MonoBehaviour
 		// An empty name writes nothing, so the slot keeps the blank value set in Start.
 		if (!string.IsNullOrEmpty(text))
 		{
-			int i = ObscuredPrefs.GetInt("CREATE_PLAYER_SAVE_POSITION");
+			int save_position = ObscuredPrefs.GetInt("CREATE_PLAYER_SAVE_POSITION");
 			
-			ObscuredPrefs.SetString("USER_ID_" + i, text);
-			ObscuredPrefs.SetString("_USER_ID_" + i, text);
+			ObscuredPrefs.SetString("USER_ID_" + save_position, text);
+			ObscuredPrefs.SetString("_USER_ID_" + save_position, text);
 		}
 	}
 

@@ -91,20 +91,20 @@ public class Master_Join : MonoBehaviour
 
 		// The macOS editor reads the Android server version. Other platforms keep 0, which gives a
 		// "_0" suffix; a version of 1.2 gives "_1.2".
-		float server_flag = 0;
+		float server_version = 0;
 		if(Application.platform == RuntimePlatform.OSXEditor)
 		{
-			server_flag = ObscuredPrefs.GetFloat ("SERVER_VERSION_ANDROID");
+			server_version = ObscuredPrefs.GetFloat ("SERVER_VERSION_ANDROID");
 		}
 		else if(Application.platform == RuntimePlatform.Android)
 		{
-			server_flag = ObscuredPrefs.GetFloat ("SERVER_VERSION_ANDROID");
+			server_version = ObscuredPrefs.GetFloat ("SERVER_VERSION_ANDROID");
 		}
 		else if(Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			server_flag = ObscuredPrefs.GetFloat ("SERVER_VERSION_IOS");
+			server_version = ObscuredPrefs.GetFloat ("SERVER_VERSION_IOS");
 		}
-		appVersion = appVersion + "_" + server_flag;
+		appVersion = appVersion + "_" + server_version;
 
 		int player_grade = ObscuredPrefs.GetInt ("PLAYER_GRADE_" + start_character);
 		
@@ -410,7 +410,7 @@ public class Master_Join : MonoBehaviour
 	
 	public IEnumerator Create_Object(string load_object, Transform _transform) {
 		// load_object is a Resources path, and the object is spawned for every client in the room.
-		GameObject player = (GameObject) PhotonNetwork.Instantiate(load_object, _transform.position, _transform.rotation, 0);
+		GameObject player = PhotonNetwork.Instantiate(load_object, _transform.position, _transform.rotation, 0);
 
 		yield return null;
 	}

@@ -103,13 +103,13 @@ public class Player_Howl : MonoBehaviour {
 			GameObject _chat = GameObject.Find("Chat Input");
 			foreach (GameObject _gameObject in objects) {
 				
-				PhotonView _PhotonView = _gameObject.GetComponent<PhotonView>();
+				PhotonView wolf_PhotonView = _gameObject.GetComponent<PhotonView>();
 				// The RPC goes through this object's view, targeted at the owner of each wolf's
 				// view.
-				this._PhotonView.RPC("Net_Call_ON", _PhotonView.owner,player.gameObject.transform.position);  
+				this._PhotonView.RPC("Net_Call_ON", wolf_PhotonView.owner,player.gameObject.transform.position);  
 
 				if(_chat){
-					PhotonPlayer p = PhotonPlayer.Find(_PhotonView.ownerId);
+					PhotonPlayer p = PhotonPlayer.Find(wolf_PhotonView.ownerId);
 					_chat.SendMessage("Send_Howl_Message",p,SendMessageOptions.DontRequireReceiver);
 				}
 			}

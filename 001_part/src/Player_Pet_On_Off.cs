@@ -39,7 +39,7 @@ public class Player_Pet_On_Off : MonoBehaviour {
 
 		if(player){
 			// Spawned 0.3 up and 1 to the right of the player, with the player's facing.
-			pet = (GameObject)PhotonNetwork.Instantiate("Pet/Pet_tiranosaurus",player.transform.position + Vector3.up*0.3f + Vector3.right,player.transform.rotation,0);
+			pet = PhotonNetwork.Instantiate("Pet/Pet_tiranosaurus",player.transform.position + Vector3.up*0.3f + Vector3.right,player.transform.rotation,0);
 			
 		}
 		

@@ -257,12 +257,12 @@ public class Popup_Info : MonoBehaviour {
 		GameObject go_player = GameObject.FindWithTag("Player");
 		if( go_player )
 		{
-			RPC_Damage raceDeskScript = go_player.GetComponent<RPC_Damage>();
+			RPC_Damage _RPC_Damage = go_player.GetComponent<RPC_Damage>();
 
-			if (raceDeskScript != null)
+			if (_RPC_Damage != null)
 			{
-				raceDeskScript.SendMessage("Load_Player_Data", SendMessageOptions.DontRequireReceiver);
-				raceDeskScript.SendMessage("Update_Info", SendMessageOptions.DontRequireReceiver);
+				_RPC_Damage.SendMessage("Load_Player_Data", SendMessageOptions.DontRequireReceiver);
+				_RPC_Damage.SendMessage("Update_Info", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		Camera.main.SendMessage("CharacterHUD_SetOnOff", true, SendMessageOptions.DontRequireReceiver);

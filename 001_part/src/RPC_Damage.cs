@@ -35,8 +35,8 @@ public class RPC_Damage : MonoBehaviour
             Load_Player_Data();
             _LevelUp();
 
-            int ss_number = ObscuredPrefs.GetInt("START_CHARACTER") - 1;
-            int player_grade = ObscuredPrefs.GetInt("PLAYER_GRADE_" + ss_number);
+            int data_save_slot = ObscuredPrefs.GetInt("START_CHARACTER") - 1;
+            int player_grade = ObscuredPrefs.GetInt("PLAYER_GRADE_" + data_save_slot);
             exp = 100 + player_grade * 100;
             point = 10 + player_grade * 5;
 
@@ -242,7 +242,7 @@ public class RPC_Damage : MonoBehaviour
 
     void _LevelUp()
     {
-        bool flag = false;
+        bool level_up_flag = false;
         int data_save_slot = ObscuredPrefs.GetInt("START_CHARACTER") - 1;
         player_grade = ObscuredPrefs.GetInt("PLAYER_GRADE_" + data_save_slot);
         player_ex_next = GetNeedEx(player_grade + 1);
@@ -261,10 +261,10 @@ public class RPC_Damage : MonoBehaviour
 
             player_ex_next = GetNeedEx(player_grade + 1);
             Debug.Log("===============player_ex_next: "+player_ex_next);
-            flag = true;
+            level_up_flag = true;
         }
 
-        if (flag)
+        if (level_up_flag)
         {
             gameObject.SendMessage("Set_HP_Full", SendMessageOptions.DontRequireReceiver);
             Set_Player_Grade();
@@ -277,7 +277,7 @@ public class RPC_Damage : MonoBehaviour
         Update_Info();
 
         //처음 레벨업시 추천 메시지 출력
-        if (flag && player_grade >= 7)
+        if (level_up_flag && player_grade >= 7)
         {
             int val = ObscuredPrefs.GetInt("REVIEW_FLAG");
             if (val == 0)

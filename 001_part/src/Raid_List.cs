@@ -158,8 +158,8 @@ public class Raid_List : MonoBehaviour
 		
 		int[] raid_level = new int[]{0,3,4,5,6,7,8,9,10,13,15,18,20,23,25,28,30,33,35,40,45,50,60};
 		
-		int cur = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("START_CHARACTER") - 1;		
-		int player_grade = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt ("PLAYER_GRADE_" + cur);
+		int data_save_slot = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("START_CHARACTER") - 1;		
+		int player_grade = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt ("PLAYER_GRADE_" + data_save_slot);
 		
 		Debug.Log ("Check_Boss_Level player_grade: " + player_grade);
 		Debug.Log ("Check_Boss_Level raid_level[ appVersion_cur ]: " + raid_level[appVersion_cur]);
@@ -195,9 +195,9 @@ public class Raid_List : MonoBehaviour
 		}
 		else
 		{
-			int cur = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt ("START_CHARACTER") - 1;
-			Debug.Log("data_save_slot: " + cur);
-			int user_camp = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("DATA_CAMP_" + cur);
+			int data_save_slot = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt ("START_CHARACTER") - 1;
+			Debug.Log("data_save_slot: " + data_save_slot);
+			int user_camp = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("DATA_CAMP_" + data_save_slot);
 			Debug.Log("PLAYER_CAMP: " + user_camp);
 
 			if(user_camp == 0)

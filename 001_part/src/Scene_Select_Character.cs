@@ -181,10 +181,10 @@ public class Scene_Select_Character : MonoBehaviour
 
 		// The save slot index is chosen elsewhere. Every key below is suffixed with it, for
 		// example USER_ID_2 and DATA_CAMP_2.
-		int icount = ObscuredPrefs.GetInt("CREATE_PLAYER_SAVE_POSITION");
+		int data_save_slot = ObscuredPrefs.GetInt("CREATE_PLAYER_SAVE_POSITION");
 
-        Debug.Log("USER_ID: " + ObscuredPrefs.GetString("USER_ID_" + icount));
-        string ID = ObscuredPrefs.GetString("USER_ID_" + icount);
+        Debug.Log("USER_ID: " + ObscuredPrefs.GetString("USER_ID_" + data_save_slot));
+        string ID = ObscuredPrefs.GetString("USER_ID_" + data_save_slot);
 
         // Without a user ID nothing is saved. The popup opens instead, and the player must press
         // Create again after entering an ID.
@@ -198,12 +198,12 @@ public class Scene_Select_Character : MonoBehaviour
         // key, which is read in Start.
         var camp = ObscuredPrefs.GetInt("PLAYER_CAMP");
 
-        ObscuredPrefs.SetInt("DATA_SAVE_" + icount, 1);
-        ObscuredPrefs.SetInt("DATA_CAMP_" + icount, camp);
-        ObscuredPrefs.SetInt("DATA_CHARACTER_" + icount, character_focus);
+        ObscuredPrefs.SetInt("DATA_SAVE_" + data_save_slot, 1);
+        ObscuredPrefs.SetInt("DATA_CAMP_" + data_save_slot, camp);
+        ObscuredPrefs.SetInt("DATA_CHARACTER_" + data_save_slot, character_focus);
 
 		// The slot is stored one-based, so slot 0 is saved as 1.
-		ObscuredPrefs.SetInt("START_CHARACTER", icount + 1);
+		ObscuredPrefs.SetInt("START_CHARACTER", data_save_slot + 1);
 
 		// Each camp goes to its own starting area. A camp outside 0..3 saves the data but changes
 		// no scene.

@@ -115,10 +115,10 @@ public class Scene_Start_Game : MonoBehaviour {
 
 		int camp_focus = ObscuredPrefs.GetInt ("DATA_CAMP_" + character_focus);
 		string character = Get_Character ( camp_focus );
-		int dual = ObscuredPrefs.GetInt ("DATA_CHARACTER_" + character_focus);
+		int character_index = ObscuredPrefs.GetInt ("DATA_CHARACTER_" + character_focus);
 		Set_Label_Content ( camp_focus  );
 
-		Create_Character (character + dual);
+		Create_Character (character + character_index);
 
 	}
 
@@ -208,9 +208,9 @@ public class Scene_Start_Game : MonoBehaviour {
 
 		int camp_focus = ObscuredPrefs.GetInt ("DATA_CAMP_" + character_focus);
 		string character = Get_Character ( camp_focus );
-		int dual = ObscuredPrefs.GetInt ("DATA_CHARACTER_" + character_focus);
+		int character_index = ObscuredPrefs.GetInt ("DATA_CHARACTER_" + character_focus);
 		Set_Label_Content ( camp_focus );
-		Create_Character (character + dual );
+		Create_Character (character + character_index );
 	}
 	
 	/// <summary>
@@ -474,9 +474,9 @@ public class Scene_Start_Game : MonoBehaviour {
 
 		int camp_focus = ObscuredPrefs.GetInt ("DATA_CAMP_" + character_focus);
 		string character = Get_Character ( camp_focus );
-		int dual = ObscuredPrefs.GetInt ("DATA_CHARACTER_" + character_focus);
+		int character_index = ObscuredPrefs.GetInt ("DATA_CHARACTER_" + character_focus);
 		Set_Label_Content ( camp_focus  );
-		Create_Character (character + dual);
+		Create_Character (character + character_index);
 
 	}
 
