@@ -100,14 +100,14 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 		_transform = transform;
 		cameraShake = GameObject.FindWithTag("CameraShake");
 		effect_Sound = (Effect_Sound)gameObject.GetComponent(typeof(Effect_Sound));
-		if ((bool)(UnityEngine.Object)BloodEffect2)
+		if (BloodEffect2)
 		{
 			BloodEffect2.SetActive(false);
 		}
 		// The cap does not depend on health_Max, because it cancels out: 100 / (360 * 100 / 10000)
 		// = 100 / 3.6 ≈ 27.78, and Damage truncates this to 27 per hit for any nonzero health_Max.
-		damage_max = health_Max / (float)(360 * health_Max / 10000);
-		UnityEngine.Debug.Log((object)RuntimeServices.op_Addition("damage_max: ", (object)damage_max));
+		damage_max = health_Max / (360 * health_Max / 10000);
+		UnityEngine.Debug.Log(RuntimeServices.op_Addition("damage_max: ", damage_max));
 		// Ignoring these layers lets the creature walk through bodies and ragdolls, including
 		// bodies it drags away and its own body after Death moves it to Ragdoll_No_Eat.
 		Physics.IgnoreLayerCollision(gameObject.layer, LayerMask.NameToLayer("Ragdoll"), true);
@@ -170,7 +170,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 		{
 			eat_time_check = 0f;
 			target = Check_Ragdoll();
-			if ((UnityEngine.Object)target != (UnityEngine.Object)null)
+			if (target != null)
 			{
 				monster_States = Monster_States_Gorilla.Eat_Chasing;
 			}
@@ -179,39 +179,39 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 
 	public virtual void Eat_Chasing()
 	{
-		if ((UnityEngine.Object)target == (UnityEngine.Object)null)
+		if (target == null)
 		{
 			StartCoroutine_Auto(Attack_End(Monster_States_Gorilla.Idle));
 			return;
 		}
 		Set_Animation(walkAnimation, 1f);
-		float num = Mathf.Abs(RotateTowardsPosition(target.position, 360f));
+		float rotate_angle = Mathf.Abs(RotateTowardsPosition(target.position, 360f));
 		// Forward speed scales with how closely the creature faces the target. At 0° it moves at
 		// full speed, at 45° at half speed, and at 90° or more it turns in place without moving.
-		float num2 = Mathf.Clamp01((90f - num) / 90f);
-		Vector3 vector = _transform.TransformDirection(Vector3.forward * num2);
-		rigidbody.MovePosition(_transform.position + vector * walk_speed * Time.deltaTime);
-		Vector3 vector2 = _transform.position - target.position;
+		float forward_factor = Mathf.Clamp01((90f - rotate_angle) / 90f);
+		Vector3 move_direction = _transform.TransformDirection(Vector3.forward * forward_factor);
+		rigidbody.MovePosition(_transform.position + move_direction * walk_speed * Time.deltaTime);
+		Vector3 my_target_distance = _transform.position - target.position;
 		// Within 8 units the creature grabs a body only if the body has a CatchPoint. Otherwise it
 		// keeps walking toward it every frame.
-		if (!(8f < vector2.magnitude))
+		if (!(8f < my_target_distance.magnitude))
 		{
 			CatchPoint catchPoint = (CatchPoint)target.gameObject.GetComponentInChildren(typeof(CatchPoint));
-			UnityEngine.Debug.Log((object)RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("catch_point: ", (object)catchPoint), "    _target: "), (object)target));
-			if ((bool)(UnityEngine.Object)catchPoint)
+			UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("catch_point: ", catchPoint), "    _target: "), target));
+			if (catchPoint)
 			{
-				Component[] componentsInChildren = target.gameObject.GetComponentsInChildren(typeof(Rigidbody));
+				Component[] target_rigidbodies = target.gameObject.GetComponentsInChildren(typeof(Rigidbody));
 				int i = 0;
-				for (int num4 = componentsInChildren.Length; i < num4; i++)
+				for (int count = target_rigidbodies.Length; i < count; i++)
 				{
 					// Moving the body's rigidbodies to Ragdoll_No_Eat stops other hunters from
 					// picking this body, since Start makes both ragdoll layers pass through the
 					// creature.
-					componentsInChildren[i].gameObject.layer = LayerMask.NameToLayer("Ragdoll_No_Eat");
+					target_rigidbodies[i].gameObject.layer = LayerMask.NameToLayer("Ragdoll_No_Eat");
 				}
 				HingeJoint hingeJoint = (HingeJoint)gameObject.GetComponentInChildren(typeof(HingeJoint));
 				Rigidbody catchBody = (Rigidbody)catchPoint.gameObject.GetComponent(typeof(Rigidbody));
-				if ((bool)(UnityEngine.Object)hingeJoint)
+				if (hingeJoint)
 				{
 					hingeJoint.connectedBody = catchBody;
 				}
@@ -224,13 +224,13 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 
 	public virtual void Eating()
 	{
-		if ((UnityEngine.Object)target == (UnityEngine.Object)null)
+		if (target == null)
 		{
 			StartCoroutine_Auto(Attack_End(Monster_States_Gorilla.Walking));
 			return;
 		}
 		Set_Animation(eatingAnimation, 1f);
-		if ((bool)(UnityEngine.Object)BloodEffect2)
+		if (BloodEffect2)
 		{
 			BloodEffect2.SetActive(true);
 		}
@@ -240,11 +240,11 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 		if (!(eat_time_check < eat_time_delay))
 		{
 			eat_time_check = 0f;
-			if ((bool)(UnityEngine.Object)BloodEffect2)
+			if (BloodEffect2)
 			{
 				BloodEffect2.SetActive(false);
 			}
-			if ((UnityEngine.Object)target != (UnityEngine.Object)null)
+			if (target != null)
 			{
 				target.SendMessage("Set_Destroy", SendMessageOptions.DontRequireReceiver);
 			}
@@ -276,7 +276,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 	{
 		if (!(check_time < idle_time))
 		{
-			UnityEngine.Debug.Log((object)"Idle===============");
+			UnityEngine.Debug.Log("Idle===============");
 			monster_States = Monster_States_Gorilla.Walking;
 			freePosition = new Vector3(_transform.position.x + UnityEngine.Random.Range(-10, 10), _transform.position.y, _transform.position.z + UnityEngine.Random.Range(-10, 10));
 			check_time = 0f;
@@ -287,7 +287,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 			rigidbody.isKinematic = false;
 			// Range with ints excludes the upper bound, so the index is always valid. An empty
 			// idleAnimation array would yield 0 and fail in the next Idle frame.
-			idleAnimation_type = UnityEngine.Random.Range(0, ((Array)idleAnimation).Length);
+			idleAnimation_type = UnityEngine.Random.Range(0, idleAnimation.Length);
 		}
 		else
 		{
@@ -315,7 +315,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 
 	public virtual void Attack()
 	{
-		if ((UnityEngine.Object)target == (UnityEngine.Object)null)
+		if (target == null)
 		{
 			StartCoroutine_Auto(Attack_End(Monster_States_Gorilla.Idle));
 		}
@@ -331,8 +331,8 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 			Set_Animation(attackAnimation[attack_type], 1f);
 			attack_flag = true;
 			effect_Sound.Effect_Sound_Play(5, false);
-			float num = Angle();
-			_transform.Rotate(0f, num, 0f);
+			float rotate_angle = Angle();
+			_transform.Rotate(0f, rotate_angle, 0f);
 		}
 		else if (!animation.IsPlaying(attackAnimation[attack_type].name))
 		{
@@ -340,7 +340,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 		}
 		else if (!attack_Check_flag && !(animation[attackAnimation[attack_type].name].time < animation[attackAnimation[attack_type].name].length / 2f))
 		{
-			UnityEngine.Debug.Log((object)"Attack_Normal==============================");
+			UnityEngine.Debug.Log("Attack_Normal==============================");
 			attack_Check_flag = true;
 			Check_Multiple_Attack(45);
 		}
@@ -376,7 +376,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 
 	public virtual IEnumerator Death()
 	{
-		UnityEngine.Debug.Log((object)"Death======================");
+		UnityEngine.Debug.Log("Death======================");
 		effect_Sound.Effect_Sound_Stop();
 		gameObject.layer = LayerMask.NameToLayer("Ragdoll_No_Eat");
 		gameObject.tag = "Ragdoll";
@@ -392,31 +392,31 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 
 	public virtual void Blood()
 	{
-		if ((bool)(UnityEngine.Object)BloodEffect)
+		if (BloodEffect)
 		{
-			if ((UnityEngine.Object)blood_position == (UnityEngine.Object)null)
+			if (blood_position == null)
 			{
 				return;
 			}
-			GameObject gameObject = (UnityEngine.Object.Instantiate(BloodEffect, blood_position.position + Vector3.down, Quaternion.identity) as GameObject);
-			gameObject.SendMessage("Set_Blood", 3, SendMessageOptions.DontRequireReceiver);
+			GameObject blood_Effect = (UnityEngine.Object.Instantiate(BloodEffect, blood_position.position + Vector3.down, Quaternion.identity) as GameObject);
+			blood_Effect.SendMessage("Set_Blood", 3, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	public virtual void Chase_Target()
 	{
-		if ((UnityEngine.Object)target == (UnityEngine.Object)null)
+		if (target == null)
 		{
 			StartCoroutine_Auto(Attack_End(Monster_States_Gorilla.Idle));
 			return;
 		}
 		Set_Animation(runAnimation, runAnimationSpeed);
-		float num = Mathf.Abs(RotateTowardsPosition(target.position, 360f));
-		float num2 = Mathf.Clamp01((90f - num) / 90f);
-		Vector3 vector = _transform.TransformDirection(Vector3.forward * num2);
-		rigidbody.MovePosition(_transform.position + vector * run_speed * Time.deltaTime);
-		Vector3 vector2 = _transform.position - target.position;
-		if (!(attack_Distance < vector2.magnitude))
+		float rotate_angle = Mathf.Abs(RotateTowardsPosition(target.position, 360f));
+		float forward_factor = Mathf.Clamp01((90f - rotate_angle) / 90f);
+		Vector3 move_direction = _transform.TransformDirection(Vector3.forward * forward_factor);
+		rigidbody.MovePosition(_transform.position + move_direction * run_speed * Time.deltaTime);
+		Vector3 my_target_distance = _transform.position - target.position;
+		if (!(attack_Distance < my_target_distance.magnitude))
 		{
 			monster_States = Monster_States_Gorilla.Attack;
 			check_time = 0f;
@@ -427,11 +427,11 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 
 	public virtual void Check_Players()
 	{
-		int num = 0;
+		int target_count = 0;
 		// Each listed player other than this object can become the target. After the first
 		// candidate, a later one has an 8 in 11 chance of replacing the current target if it is
 		// closer. After each candidate, the loop has a 5 in 11 chance of stopping early.
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator((object)Player_Info.users_info);
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(Player_Info.users_info);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
@@ -439,29 +439,29 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 			{
 				current = RuntimeServices.Coerce(current, typeof(GameObject));
 			}
-			GameObject gameObject = (GameObject)current;
+			GameObject user_gameObject = (GameObject)current;
 			// Entries are matched by name, so any object named the same as this one is skipped.
-			if ((UnityEngine.Object)gameObject == (UnityEngine.Object)null || gameObject.gameObject.name == this.gameObject.name)
+			if (user_gameObject == null || user_gameObject.gameObject.name == this.gameObject.name)
 			{
 				continue;
 			}
-			if (num > 0 && UnityEngine.Random.Range(0, 11) < 8)
+			if (target_count > 0 && UnityEngine.Random.Range(0, 11) < 8)
 			{
-				target = Swap_Target(target.gameObject, gameObject.gameObject);
-				UnityRuntimeServices.Update(enumerator, (object)gameObject);
+				target = Swap_Target(target.gameObject, user_gameObject.gameObject);
+				UnityRuntimeServices.Update(enumerator, user_gameObject);
 			}
 			else
 			{
-				target = gameObject.gameObject.transform;
-				UnityRuntimeServices.Update(enumerator, (object)gameObject);
+				target = user_gameObject.gameObject.transform;
+				UnityRuntimeServices.Update(enumerator, user_gameObject);
 			}
-			num++;
+			target_count++;
 			if (UnityEngine.Random.Range(0, 11) > 5)
 			{
 				break;
 			}
 		}
-		if (num > 0 && (UnityEngine.Object)target != (UnityEngine.Object)null)
+		if (target_count > 0 && target != null)
 		{
 			monster_States = Monster_States_Gorilla.Chasing;
 			check_time = 0f;
@@ -502,7 +502,7 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 
 	public virtual void Check_Multiple_Attack(int _attack_range)
 	{
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator((object)Player_Info.users_info);
+		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(Player_Info.users_info);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
@@ -510,69 +510,69 @@ public class Attack_Animals_Gorilla : MonoBehaviour
 			{
 				current = RuntimeServices.Coerce(current, typeof(GameObject));
 			}
-			GameObject gameObject = (GameObject)current;
-			if ((UnityEngine.Object)gameObject == (UnityEngine.Object)null || gameObject.gameObject.name == this.gameObject.name)
+			GameObject user_gameObject = (GameObject)current;
+			if (user_gameObject == null || user_gameObject.gameObject.name == this.gameObject.name)
 			{
 				continue;
 			}
-			Vector3 vector = _transform.position - gameObject.gameObject.transform.position;
-			UnityRuntimeServices.Update(enumerator, (object)gameObject);
-			UnityEngine.Debug.Log((object)RuntimeServices.op_Addition("distance============== ", (object)vector.magnitude));
-			UnityEngine.Debug.Log((object)RuntimeServices.op_Addition(" Mathf.Abs( Angle() )============== ", (object)Mathf.Abs(Angle())));
+			Vector3 my_target_distance = _transform.position - user_gameObject.gameObject.transform.position;
+			UnityRuntimeServices.Update(enumerator, user_gameObject);
+			UnityEngine.Debug.Log(RuntimeServices.op_Addition("distance============== ", my_target_distance.magnitude));
+			UnityEngine.Debug.Log(RuntimeServices.op_Addition(" Mathf.Abs( Angle() )============== ", Mathf.Abs(Angle())));
 			// The damage check reaches 3 units past attack_Distance and covers players within
 			// ±_attack_range degrees of facing. Every player inside that area is hit, not only the
 			// target.
-			if (!(vector.magnitude > attack_Distance + 3f) && !(Mathf.Abs(Angle(gameObject.transform)) > (float)_attack_range))
+			if (!(my_target_distance.magnitude > attack_Distance + 3f) && !(Mathf.Abs(Angle(user_gameObject.transform)) > _attack_range))
 			{
-				this.gameObject.SendMessage("Send_Damage", (object)gameObject.gameObject);
-				UnityRuntimeServices.Update(enumerator, (object)gameObject);
+				this.gameObject.SendMessage("Send_Damage", user_gameObject.gameObject);
+				UnityRuntimeServices.Update(enumerator, user_gameObject);
 			}
 		}
 	}
 
 	public virtual Transform Swap_Target(GameObject taget_0, GameObject taget_1)
 	{
-		Vector3 vector = _transform.position - taget_0.gameObject.transform.position;
-		Vector3 vector2 = _transform.position - taget_1.gameObject.transform.position;
+		Vector3 _target_0_distance = _transform.position - taget_0.gameObject.transform.position;
+		Vector3 _target_1_distance = _transform.position - taget_1.gameObject.transform.position;
 		// A tie keeps taget_0, so the current target is not swapped for an equally distant one.
-		GameObject gameObject = ((!(vector.magnitude <= vector2.magnitude)) ? taget_1 : taget_0);
-		return gameObject.transform;
+		GameObject curTarget = ((!(_target_0_distance.magnitude <= _target_1_distance.magnitude)) ? taget_1 : taget_0);
+		return curTarget.transform;
 	}
 
 	public virtual float RotateTowardsPosition(Vector3 targetPos, float rotateSpeed)
 	{
-		Vector3 vector = transform.InverseTransformPoint(targetPos);
+		Vector3 relative = transform.InverseTransformPoint(targetPos);
 		// Atan2 of the local x and z gives the signed yaw to the point in degrees: positive to the
-		// right, 0 straight ahead. 57.29578 converts radians to degrees.
-		float num = Mathf.Atan2(vector.x, vector.z) * 57.29578f;
-		float num2 = rotateSpeed * Time.deltaTime;
+		// right, 0 straight ahead.
+		float angle = Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
+		float maxRotation = rotateSpeed * Time.deltaTime;
 		// The turn per frame is limited to rotateSpeed degrees per second. The unclamped angle is
 		// returned so callers can scale speed by it, or snap the rest of the way with Rotate.
-		float num3 = Mathf.Clamp(num, 0f - num2, num2);
-		transform.Rotate(0f, num3, 0f);
-		return num;
+		float clampedAngle = Mathf.Clamp(angle, 0f - maxRotation, maxRotation);
+		transform.Rotate(0f, clampedAngle, 0f);
+		return angle;
 	}
 
 	public virtual float Angle()
 	{
-		if ((UnityEngine.Object)target == (UnityEngine.Object)null)
+		if (target == null)
 		{
 			return 0f;
 		}
-		Vector3 vector = transform.InverseTransformPoint(target.position);
-		float num = Mathf.Atan2(vector.x, vector.z) * 57.29578f;
-		return num;
+		Vector3 relative = transform.InverseTransformPoint(target.position);
+		float angle = Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
+		return angle;
 	}
 
 	public virtual float Angle(Transform _target)
 	{
-		if ((UnityEngine.Object)_target == (UnityEngine.Object)null)
+		if (_target == null)
 		{
 			return 0f;
 		}
-		Vector3 vector = transform.InverseTransformPoint(_target.position);
-		float num = Mathf.Atan2(vector.x, vector.z) * 57.29578f;
-		return num;
+		Vector3 relative = transform.InverseTransformPoint(_target.position);
+		float angle = Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
+		return angle;
 	}
 
 	public virtual void Set_Animation(AnimationClip animation_clip, float animation_speed)
