@@ -196,7 +196,7 @@ public class Attack_Animals_Gorilla_KingKong : MonoBehaviour
 		// The monster grabs the body once it is within 8 units.
 		if( my_target_distance.magnitude <=8  )
 		{
-			     CatchPoint   catch_point = (CatchPoint)((GameObject)target.gameObject).GetComponentInChildren ( typeof(CatchPoint) ) ; 
+			     CatchPoint   catch_point = (CatchPoint)target.gameObject.GetComponentInChildren ( typeof(CatchPoint) ) ; 
 
             Debug.Log("catch_point: " + catch_point + "    _target: " + target);
 
@@ -204,17 +204,17 @@ public class Attack_Animals_Gorilla_KingKong : MonoBehaviour
 			{
 				 //  Ragdoll
 	
-				Component[] Rigidbody_King_Kong = ((GameObject)target.gameObject).GetComponentsInChildren ( typeof(Rigidbody) );
+				Component[] target_rigidbodies = target.gameObject.GetComponentsInChildren ( typeof(Rigidbody) );
 				
 				// Every rigidbody of the grabbed body is moved to Ragdoll_No_Eat, a layer the
 				// monster ignores for collisions.
-				for ( int i =  0; i < Rigidbody_King_Kong.Length ;  i++ )	((GameObject)((Rigidbody)Rigidbody_King_Kong[i]).gameObject).layer = LayerMask.NameToLayer( "Ragdoll_No_Eat" );
+				for ( int i =  0; i < target_rigidbodies.Length ;  i++ )	((Rigidbody)target_rigidbodies[i]).gameObject.layer = LayerMask.NameToLayer( "Ragdoll_No_Eat" );
 				
 				
 
-              	HingeJoint joint_target =  (HingeJoint)((GameObject)gameObject).GetComponentInChildren ( typeof(HingeJoint) ) ; 
+              	HingeJoint joint_target =  (HingeJoint)gameObject.GetComponentInChildren ( typeof(HingeJoint) ) ; 
               	
-              	Rigidbody target_catchpoint_rigidbody =  (Rigidbody)((GameObject)catch_point.gameObject).GetComponent ( typeof(Rigidbody) ) ;
+              	Rigidbody target_catchpoint_rigidbody =  (Rigidbody)catch_point.gameObject.GetComponent ( typeof(Rigidbody) ) ;
               	
               	// The monster's own HingeJoint is attached to the body's catch point, so the body
               	// is dragged along with it.
@@ -657,7 +657,7 @@ public class Attack_Animals_Gorilla_KingKong : MonoBehaviour
 			if( my_taget_distance.magnitude <= attack_Distance + 3f && Mathf.Abs( Angle( _user_gameObjct.transform ) ) <= _attack_range)
 			{
 
-				gameObject.SendMessage("Send_Damage", (object)_user_gameObjct.gameObject);
+				gameObject.SendMessage("Send_Damage", _user_gameObjct.gameObject);
 				
 			}
 		}

@@ -80,9 +80,9 @@ public class Attack_Animals_Mountain_Wolf_Guardian_Remote : MonoBehaviour {
             this.correctPlayerRot = (Quaternion)stream.ReceiveNext();
 
             var animationName = (string)stream.ReceiveNext ();
-            var animationTime = stream.ReceiveNext ();
+            var animationSpeed = stream.ReceiveNext ();
 
-            this.animation [animationName].speed = (float)animationTime;
+            this.animation [animationName].speed = (float)animationSpeed;
 
             // The jump start clip is crossfaded only once per status, so repeated packets do not
             // restart it; the flag is cleared on the next status change.
@@ -190,10 +190,10 @@ public class Attack_Animals_Mountain_Wolf_Guardian_Remote : MonoBehaviour {
                 {
                         if(attack_Animals.attack_type == 1) // 공격타입에 따라서
                         {
-                                var temp = this.animation[animationName.ToString()].time;
+                                var clip_time = this.animation[animationName.ToString()].time;
                                 // Type 1 shakes at half the clip length, for example 0.6 s into a
                                 // 1.2 s clip; type 5 shakes at a fifth, 0.24 s.
-                                if( temp >= this.animation[animationName.ToString()].length/2 ) // 일정 프레임 이상 넘어가면
+                                if( clip_time >= this.animation[animationName.ToString()].length/2 ) // 일정 프레임 이상 넘어가면
                                 {      
                                     Start_Shake_flag = true;
                                     cameraShake.SendMessage("Start_Shake",SendMessageOptions.DontRequireReceiver);
@@ -202,8 +202,8 @@ public class Attack_Animals_Mountain_Wolf_Guardian_Remote : MonoBehaviour {
                                 }
                         }else if(attack_Animals.attack_type == 5) // 공격타입에 따라서
                         {
-                                var temp = this.animation[animationName.ToString()].time;
-                                if( temp >= this.animation[animationName.ToString()].length/5 ) // 일정 프레임 이상 넘어가면
+                                var clip_time = this.animation[animationName.ToString()].time;
+                                if( clip_time >= this.animation[animationName.ToString()].length/5 ) // 일정 프레임 이상 넘어가면
                                 {      
                                     Start_Shake_flag = true;
                                     cameraShake.SendMessage("Start_Shake",SendMessageOptions.DontRequireReceiver);

@@ -59,14 +59,12 @@ public class Attack_Animals_Remote : MonoBehaviour {
     public virtual void Update()
     {
         
-        bool boolean = true;
-
         if (!PhotonNetwork.isMasterClient) { 
              
              if (!isMaster){
                 this.transform.position = Vector3.Lerp(this.transform.position, this.correctPlayerPos, Time.deltaTime * 5);
                 this.transform.rotation = Quaternion.Lerp(this.transform.rotation, this.correctPlayerRot, Time.deltaTime * 10);
-             }else if(isMaster == boolean && first_flag == boolean ) {
+             }else if(isMaster && first_flag ) {
                     Set_Client();
              }  
         }else{
@@ -106,9 +104,9 @@ public class Attack_Animals_Remote : MonoBehaviour {
              this.correctPlayerPos = (Vector3)stream.ReceiveNext();
              this.correctPlayerRot = (Quaternion)stream.ReceiveNext();
              var animationName = (string)stream.ReceiveNext ();
-             var animationTime = stream.ReceiveNext ();
+             var animationSpeed = stream.ReceiveNext ();
 
-             _animation [animationName].speed = (float)animationTime;
+             _animation [animationName].speed = (float)animationSpeed;
              _animation.clip = _animation.GetClip(animationName);
              _animation.CrossFade(animationName);
 

@@ -300,8 +300,7 @@ public class Attack_Animals_Wyvern : MonoBehaviour {
 	}
 	
 	public void Flying_Target(){//대상을향해 날아간가
-		bool flag = true;
-		if(rigidbody.useGravity == flag)rigidbody.useGravity = false;
+		if(rigidbody.useGravity)rigidbody.useGravity = false;
 		// A Vector3 can never be null, so only Vector3.zero causes the fallback search.
 		if( fly_target == null || fly_target == Vector3.zero ){
 			GameObject _Player = GameObject.FindWithTag("Player") as GameObject;
