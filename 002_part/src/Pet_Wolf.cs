@@ -155,14 +155,14 @@ public class Pet_Wolf : MonoBehaviour
 		}
 		else
 		{
-			Vector3 _vector3 = _transform.position - player.transform.position;
+			Vector3 _offset = _transform.position - player.transform.position;
 
 			if ( pet_state == PET_WOLF.Idle || pet_state == PET_WOLF.Walking )//대기, 걷기중
 			{
 				// The hysteresis here runs from player_distance_min out to half of it. With min
 				// 10, chasing starts at 10 or more and stops at 5 or less, which stops the pet
 				// flickering between states.
-				if ( _vector3.magnitude >= player_distance_min )		//플레이어와 거리가 멀때
+				if ( _offset.magnitude >= player_distance_min )		//플레이어와 거리가 멀때
 				{
 					pet_state = PET_WOLF.Chasing_Player;
 				}
@@ -179,7 +179,7 @@ public class Pet_Wolf : MonoBehaviour
 			}
 			else if ( pet_state == PET_WOLF.Chasing_Player )		//플레이어 추격
 			{
-				if ( _vector3.magnitude <= player_distance_min/2 )		//플레이어와 가까울때
+				if ( _offset.magnitude <= player_distance_min/2 )		//플레이어와 가까울때
 				{
 					pet_state = PET_WOLF.Idle;
 					check_time = 0;
@@ -189,7 +189,7 @@ public class Pet_Wolf : MonoBehaviour
 			{
 				// Within player_distance_max, the pet follows the player's current target. Beyond
 				// it, the pet drops the fight and returns to the player.
-				if ( _vector3.magnitude < player_distance_max ) 						//플레이어가 근처에 있을때
+				if ( _offset.magnitude < player_distance_max ) 						//플레이어가 근처에 있을때
 				{
 					//타겟변경.
 					if ( playerController != null ) 
@@ -324,9 +324,9 @@ public class Pet_Wolf : MonoBehaviour
 			rigidbody.MovePosition(_transform.position + dir * run_speed * Time.deltaTime);
 			
 			//목표와 가까울때 공격
-			Vector3 _vector3 = _transform.position - target.position;
+			Vector3 _offset = _transform.position - target.position;
 			// The distance is measured pivot to pivot, and attack_Distance grows with grade.
-			if (attack_Distance >= _vector3.magnitude ) 
+			if (attack_Distance >= _offset.magnitude ) 
 			{
 				pet_state = PET_WOLF.Attack;
 			}
@@ -486,7 +486,7 @@ public class Pet_Wolf : MonoBehaviour
 		gameObject.SendMessage("Set_Effect_Wolf_Fire", (fire_flag>0?true:false), SendMessageOptions.DontRequireReceiver );
 		
 		// Integer division: grades 0 to 2 give 0, and 3 to 5 give 1.
-		int _Fire_Scale = (int)(grade/3);
+		int _Fire_Scale = grade/3;
 		gameObject.SendMessage("Set_Effect_Wolf_Fire_Size", _Fire_Scale, SendMessageOptions.DontRequireReceiver );
 		
 		//공격거리
@@ -581,7 +581,7 @@ public class Pet_Wolf : MonoBehaviour
 	{
 		// This is the experience needed to reach the given grade: 5*(4g³+5g²+25g+6). Grade 1 needs
 		// 200 and grade 2 needs 540. The int math overflows once g is in the low hundreds.
-		int value = (int)((5 * ((4 * (grade * grade * grade)) + (5 * (grade * grade)) + (25 * grade) + 6)));
+		int value = ((5 * ((4 * (grade * grade * grade)) + (5 * (grade * grade)) + (25 * grade) + 6)));
 
 		return value;
 	}

@@ -17,7 +17,7 @@ public class Ragdoll_AddForce : MonoBehaviour
     }
     public void AddForce()
     {
-		Vector3 tmp=Vector3.zero;
+		Vector3 force=Vector3.zero;
 		int	rnd=UnityEngine.Random.Range(0, 3);
 		if(fish_flag)	rnd=3;
 		// The random pick and the fish_flag choice are overridden, so the up-and-forward push is
@@ -25,15 +25,15 @@ public class Ragdoll_AddForce : MonoBehaviour
 		rnd=1;
 		if(rnd==0)
 		{
-			tmp=transform.TransformDirection(Vector3.forward)*-8000;
+			force=transform.TransformDirection(Vector3.forward)*-8000;
 		}
 		else if (rnd == 1)
-		    tmp = transform.TransformDirection(Vector3.up) * 5000 + transform.TransformDirection(Vector3.forward) * 5000;
+		    force = transform.TransformDirection(Vector3.up) * 5000 + transform.TransformDirection(Vector3.forward) * 5000;
         else
-				tmp=transform.TransformDirection(Vector3.up)*5000;
+				force=transform.TransformDirection(Vector3.up)*5000;
 
 		// Force goes to the first child rigidbody found, typically the root bone of the ragdoll.
 		Rigidbody _Rigidbody=(Rigidbody)GetComponentInChildren(typeof(Rigidbody));
-		if(_Rigidbody) _Rigidbody.AddForce(tmp);
+		if(_Rigidbody) _Rigidbody.AddForce(force);
 	}
 }

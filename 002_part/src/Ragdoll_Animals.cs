@@ -340,10 +340,10 @@ public virtual  GameObject  Find_Player ( int _hunter_ID  ){
 public virtual  void  Set_GameObject_Layer ( String name  ){
 
 	// The layer is set on every rigidbody child, since each bone collides on its own.
-	Component[] array = gameObject.GetComponentsInChildren(typeof(Rigidbody));
-	for (int index = 0;index < array.Length;index++) 
+	Component[] bodies = gameObject.GetComponentsInChildren(typeof(Rigidbody));
+	for (int index = 0;index < bodies.Length;index++) 
 	{
-		Rigidbody rb = (Rigidbody) array[index];
+		Rigidbody rb = (Rigidbody) bodies[index];
 		rb.gameObject.layer = LayerMask.NameToLayer(name);
 	}
 }
@@ -351,10 +351,10 @@ public virtual  void  Set_GameObject_Layer ( String name  ){
 //////Set Ragdoll/////////////
 public virtual  void  Set_Ragdoll (){
 
-	Component[] array = gameObject.GetComponentsInChildren(typeof(Rigidbody));
-	for (int index = 0;index < array.Length;index++) 
+	Component[] bodies = gameObject.GetComponentsInChildren(typeof(Rigidbody));
+	for (int index = 0;index < bodies.Length;index++) 
 	{
-		Rigidbody rb = (Rigidbody) array[index];
+		Rigidbody rb = (Rigidbody) bodies[index];
 		rb.drag = 0.01f;
 		rb.angularDrag = 0.05f;
 		rb.maxAngularVelocity = 0;

@@ -32,7 +32,7 @@ public virtual  void  Update (){
 	if (destroy_flag){
 		 // Destroys the whole root, not only this object, once any dissolve reaches 0.9 or none
 		 // exist.
-		 if (Get_ExtraShaders_Dissolve())UnityEngine.Object.Destroy(((Transform)transform.root).gameObject);
+		 if (Get_ExtraShaders_Dissolve())UnityEngine.Object.Destroy(transform.root.gameObject);
 	}else{
 		//사라지게 하기
 		if(dontDestroy)return;

@@ -286,8 +286,8 @@ public class ThirdPersonController : MonoBehaviour
         // adds both, and tier 3 adds strength and defence.
         for (i = 0; i < 12; i++)
         {
-            int flag = ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_0_" + i);
-            if (flag > 0)
+            int boss_clear = ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_0_" + i);
+            if (boss_clear > 0)
             {
                 health_bonus_count += 1;
             }
@@ -295,8 +295,8 @@ public class ThirdPersonController : MonoBehaviour
 
         for (i = 0; i < 7; i++)
         {
-            int flag = ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_1_" + i);
-            if (flag > 0)
+            int boss_clear = ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_1_" + i);
+            if (boss_clear > 0)
             {
                 defence_bonus_count += 1;
             }
@@ -304,8 +304,8 @@ public class ThirdPersonController : MonoBehaviour
 
         for (i = 0; i < 3; i++)
         {
-            int flag = ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_2_" + i);
-            if (flag > 0)
+            int boss_clear = ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_2_" + i);
+            if (boss_clear > 0)
             {
                 defence_bonus_count += 1;
                 health_bonus_count += 1;
@@ -314,8 +314,8 @@ public class ThirdPersonController : MonoBehaviour
 
         for (i = 0; i < 1; i++)
         {
-            int flag = ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_3_" + i);
-            if (flag > 0)
+            int boss_clear = ObscuredPrefs.GetInt("BOSS_CLEAR_HELLGATE_3_" + i);
+            if (boss_clear > 0)
             {
                 strength_bonus_count += 1;
                 defence_bonus_count += 1;
@@ -1131,14 +1131,13 @@ public class ThirdPersonController : MonoBehaviour
 
             if (!catch_point) return false;
 
-            Component[] col =
-                (Component[])
+            Component[] bodies =
                     eat_animal.transform.root.gameObject.GetComponentsInChildren(typeof (Rigidbody));
             // Moving every rigidbody of the carcass to Ragdoll_No_Eat stops the triggers from
             // offering it for eating again while it hangs from the joint. Release_Animal moves
             // them back to Ragdoll.
-            foreach (Rigidbody ragdoll_col in col)
-                ragdoll_col.gameObject.layer = LayerMask.NameToLayer("Ragdoll_No_Eat");
+            foreach (Rigidbody ragdoll_body in bodies)
+                ragdoll_body.gameObject.layer = LayerMask.NameToLayer("Ragdoll_No_Eat");
 
             HingeJoint joint = (HingeJoint)gameObject.GetComponentInChildren((typeof(HingeJoint)));
 
@@ -1174,10 +1173,9 @@ public class ThirdPersonController : MonoBehaviour
             obj.transform.root.gameObject.SendMessage("Set_Time_Destroy", SendMessageOptions.DontRequireReceiver);
             obj.transform.root.gameObject.SendMessage("Reset_Hunter", SendMessageOptions.DontRequireReceiver);
 
-            Component[] col =
-                (Component[])
+            Component[] bodies =
                     obj.transform.root.gameObject.GetComponentsInChildren(typeof (Rigidbody));
-            foreach (Rigidbody ragdoll_col in col) ragdoll_col.gameObject.layer = LayerMask.NameToLayer("Ragdoll");
+            foreach (Rigidbody ragdoll_body in bodies) ragdoll_body.gameObject.layer = LayerMask.NameToLayer("Ragdoll");
         }
         if (joint != null) joint.connectedBody = null;
         catch_animal = null;

@@ -396,10 +396,10 @@ public class ThirdPersonController2 : MonoBehaviour
 				}
 				else
 				{
-					GameObject[] ragdolls = GameObject.FindGameObjectsWithTag("Blood");
+					GameObject[] bloodObjects = GameObject.FindGameObjectsWithTag("Blood");
 					// Offline, new blood effects stop once more than four Blood-tagged objects
 					// exist.
-					if (ragdolls.Length <=4)
+					if (bloodObjects.Length <=4)
 					{
 						GameObject.Instantiate(BloodEffect, transform.position, transform.rotation);
 					}
@@ -442,7 +442,7 @@ public class ThirdPersonController2 : MonoBehaviour
 						
 						CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("RAGDOLL_NAME", "Players/" + ragdoll.gameObject.name);
 						
-						if(masterJoin) masterJoin.SendMessage("Network_Create_Ragdoll", (GameObject)gameObject, SendMessageOptions.DontRequireReceiver);
+						if(masterJoin) masterJoin.SendMessage("Network_Create_Ragdoll", gameObject, SendMessageOptions.DontRequireReceiver);
 					}
 					else
 					{
@@ -453,13 +453,13 @@ public class ThirdPersonController2 : MonoBehaviour
 						// animation plays.
 						if(ragdoll)
 						{
-							GameObject go2 = (GameObject)GameObject.Instantiate(ragdoll, transform.position, transform.rotation);
+							GameObject ragdollObject = (GameObject)GameObject.Instantiate(ragdoll, transform.position, transform.rotation);
 							
-							go2.tag="Player";
+							ragdollObject.tag="Player";
 							
 							if(!string.IsNullOrEmpty(wolf_Texture))
 							{
-								go2.GetComponentInChildren<LoadResources>().ChangeTexture(wolf_Texture);
+								ragdollObject.GetComponentInChildren<LoadResources>().ChangeTexture(wolf_Texture);
 							}
 							
 							UnityEngine.Object.Destroy(gameObject);

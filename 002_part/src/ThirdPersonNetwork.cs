@@ -236,12 +236,10 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour
 			correctPlayerRot = (Quaternion)stream.ReceiveNext();
 			position_Reset = (bool)stream.ReceiveNext();
 			
-			object point = stream.ReceiveNext();
-			Set_Scale((float)point);
+			Set_Scale((float)stream.ReceiveNext());
 			
-			object anim = stream.ReceiveNext();
-			object animspeed = stream.ReceiveNext();
-			string animation_clip=(string)animspeed;
+			object fire_flag = stream.ReceiveNext();
+			string animation_clip=(string)stream.ReceiveNext();
 			float animation_speed = (float)stream.ReceiveNext();
 			
 			Set_Animation(animation_clip,animation_speed);

@@ -103,12 +103,12 @@ public class Weak_Animals : MonoBehaviour
         gameObject.SendMessage("Last_Damage", SendMessageOptions.DontRequireReceiver);
         Debug.Log("PhotonNetwork.isMasterClient: " + PhotonNetwork.isMasterClient);
 
-        GameObject obj_tmp = null;
+        GameObject ragdoll_obj = null;
         // The body is a scene object, so it outlives this animal's Photon destroy; the prefab must
         // sit under a Resources "Animals/" path.
-        if (ragdoll) obj_tmp = PhotonNetwork.InstantiateSceneObject("Animals/" + ragdoll.name, transform.position, transform.rotation, 0, null) as GameObject;
-        else obj_tmp = PhotonNetwork.InstantiateSceneObject("Animals/" + ragdoll_name, transform.position, transform.rotation, 0, null) as GameObject;
-        obj_tmp.SendMessage("Set_Size_Grade", size_grade, SendMessageOptions.DontRequireReceiver);
+        if (ragdoll) ragdoll_obj = PhotonNetwork.InstantiateSceneObject("Animals/" + ragdoll.name, transform.position, transform.rotation, 0, null) as GameObject;
+        else ragdoll_obj = PhotonNetwork.InstantiateSceneObject("Animals/" + ragdoll_name, transform.position, transform.rotation, 0, null) as GameObject;
+        ragdoll_obj.SendMessage("Set_Size_Grade", size_grade, SendMessageOptions.DontRequireReceiver);
         PhotonNetwork.Destroy(gameObject);
     }
     public void Blood()
@@ -118,8 +118,8 @@ public class Weak_Animals : MonoBehaviour
             // Falls back to the animal's own transform; the effect spawns one unit below that
             // point.
             if (blood_position == null) blood_position = gameObject.transform;
-            var main_arrow_object = (Instantiate(BloodEffect, blood_position.position + Vector3.down, Quaternion.identity) as GameObject);
-            main_arrow_object.SendMessage("Set_Blood", size_grade, SendMessageOptions.DontRequireReceiver);
+            var blood_obj = (Instantiate(BloodEffect, blood_position.position + Vector3.down, Quaternion.identity) as GameObject);
+            blood_obj.SendMessage("Set_Blood", size_grade, SendMessageOptions.DontRequireReceiver);
         }
     }
     /// <summary>

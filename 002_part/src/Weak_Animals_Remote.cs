@@ -51,7 +51,6 @@ public class Weak_Animals_Remote : MonoBehaviour
     }
     public void Update()
     {
-        bool flag=true;
         if (!PhotonNetwork.isMasterClient)
         {
             if (!isMaster)
@@ -64,7 +63,7 @@ public class Weak_Animals_Remote : MonoBehaviour
             {
                 // A client that was host, once it has data, goes back to client mode after host
                 // migration.
-                if (isMaster == flag && first_flag == flag)
+                if (isMaster && first_flag)
                 {
                     Set_Client();
                 }
