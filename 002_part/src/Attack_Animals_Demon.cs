@@ -790,9 +790,4 @@ public class Attack_Animals_Demon : MonoBehaviour
         animation[animation_clip].speed = animation_speed;
         animation.CrossFade(animation_clip);
     }
-
-    public virtual void Main()
-    {
-
-    }
 }

@@ -745,5 +745,4 @@ public class Attack_Animals_Gorilla_KingKong : MonoBehaviour
 		transform.animation.CrossFade(animation_clip);
 	}
 	
-	public virtual void Main(){}
 }

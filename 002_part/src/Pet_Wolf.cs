@@ -586,7 +586,4 @@ public class Pet_Wolf : MonoBehaviour
 		return value;
 	}
 	#endregion
-	public void Main () 
-	{	
-	}
 }

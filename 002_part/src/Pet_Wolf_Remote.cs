@@ -127,7 +127,4 @@ public class Pet_Wolf_Remote : MonoBehaviour
         }
     }
 	
-	public void Main () 
-	{	
-	}
 }

@@ -19,7 +19,4 @@ public class PingTest : MonoBehaviour{
 		Debug.Log(googPing.time);
     }
 
-	public void Main () 
-	{	
-	}
 }

@@ -135,7 +135,4 @@ public class Ragdoll_Player : MonoBehaviour
 		return _flag;
 	}
 	
-	public void Main () 
-	{	
-	}
 }

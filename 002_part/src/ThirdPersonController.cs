@@ -1354,8 +1354,4 @@ public class ThirdPersonController : MonoBehaviour
         Gizmos.color = Color.red;
         Gizmos.DrawWireSphere(transform.position, 17);
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -610,5 +610,4 @@ public class ThirdPersonController2 : MonoBehaviour
 				if(run_walk_flag) run_walk_flag=false;
 				else run_walk_flag=true;
 			}
-	public virtual void Main(){}
 	}

@@ -333,5 +333,4 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour
 		controllerScript._animation[animation_clip].speed=animation_speed;
 		controllerScript._animation.CrossFade(animation_clip);
 	}
-	public virtual void Main(){}
 	}

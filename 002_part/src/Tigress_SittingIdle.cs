@@ -21,5 +21,4 @@ public class Tigress_SittingIdle : MonoBehaviour
 						Camera.main.SendMessage("Start_Mission_Accomplished", SendMessageOptions.DontRequireReceiver);
 					}
 				}
-	public virtual void Main(){}
 	}

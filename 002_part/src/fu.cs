@@ -23,5 +23,4 @@ public class fu : MonoBehaviour
 					emit.minSize=player.water_splash_speed;
 					emit.maxSize=player.water_splash_speed+player.water_splash_speed*0.3f;
 				}
-	public virtual void Main(){}
 	}
