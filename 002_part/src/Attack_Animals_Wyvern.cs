@@ -303,7 +303,7 @@ public class Attack_Animals_Wyvern : MonoBehaviour {
 		if(rigidbody.useGravity)rigidbody.useGravity = false;
 		// A Vector3 can never be null, so only Vector3.zero causes the fallback search.
 		if( fly_target == null || fly_target == Vector3.zero ){
-			GameObject _Player = GameObject.FindWithTag("Player") as GameObject;
+			GameObject _Player = GameObject.FindWithTag("Player");
 			Debug.Log("==================player: "+_Player);
 			if(_Player) fly_target = _Player.transform.position;
 			Debug.Log("==================fly_target: "+fly_target);
